@@ -207,11 +207,13 @@ public partial class Host
         Quit();
     }
 
-    static string V(Vector3 v) => $"({v.x:0.###}, {v.y:0.###}, {v.z:0.###})";
+    static string N(float f) => Math.Round(f, 3) == 0 ? "0" : f.ToString("0.###");
 
-    static string C(Color c) => $"({c.r:0.###}, {c.g:0.###}, {c.b:0.###}, {c.a:0.###})";
+    static string V(Vector3 v) => $"({N(v.x)}, {N(v.y)}, {N(v.z)})";
 
-    static string Floats(Material m) => string.Concat(m.floats.Select(f => $" {f.Key}={f.Value:0.###}"));
+    static string C(Color c) => $"({N(c.r)}, {N(c.g)}, {N(c.b)}, {N(c.a)})";
+
+    static string Floats(Material m) => string.Concat(m.floats.Select(f => $" {f.Key}={N(f.Value)}"));
 
     public static string Show(GameObject g)
     {
@@ -236,7 +238,7 @@ public partial class Host
     {
         var s = new System.Text.StringBuilder();
         foreach (Image i in images.Where(Drawn))
-            s.AppendLine($"image {i.name} alpha={i.color.a:0.###} sprite={i.sprite?.name}{Floats(i.material)}");
+            s.AppendLine($"image {i.name} alpha={N(i.color.a)} sprite={i.sprite?.name}{Floats(i.material)}");
         foreach (string label in GUI.labels) s.AppendLine("label " + label);
         s.AppendLine("skybox" + Floats(RenderSettings.skybox));
         return s.ToString();

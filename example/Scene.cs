@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public partial class Host
 {
     public static string[] panes = { "g_u_005", "g_u_12k", "g_u_14l", "g_u_16d", "g_u_100d", "g_u_030", "g_u_40k",
-        "g_u_50l", "g_u_60d", "g_u_76d", "g_u_20a", "g_u_door", "g_u_ajto", "g_u_in13", "g_u_022b" };
+        "g_u_50l", "g_u_60d", "g_u_76d", "g_u_20a", "g_u_door", "g_u_ajto", "g_u_in13", "g_u_110b", "g_u_in1" };
 
     GameObject Make(string name, Vector3 position, Vector3 scale, Transform parent = null, params Type[] components)
     {
@@ -129,7 +129,7 @@ public partial class Host
         (slide.ajtoLu, slide.ajtoRu, slide.ajtoLu1, slide.ajtoRu1) = (Panel("ajtoLu", 2.2f, -6), Panel("ajtoRu", 2.2f, -6), Panel("ajtoLu1", 2.2f, -6.05f), Panel("ajtoRu1", 2.2f, -6.05f));
 
         // Glass panes on an arc 2.5 m before the starting camera, 10 degrees apart from yaw 290
-        // to 70; the "b" pane stands before its twin.
+        // to 80; the "b" pane stands before its twin.
         for (int k = 0; k < panes.Length; k++)
         {
             float yaw = (-70 + 10 * k) * Mathf.Deg2Rad;

@@ -949,14 +949,13 @@ public class CameraControll : MonoBehaviour
         
         if (axes == RotationAxes.MouseXAndY)
         {
-            // On this mouse path rotX is yaw and rotY is pitch (negated); the touch path and
-            // autoHeight use them the other way round.
-            rotX = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * speedR * Time.deltaTime;
+            // As on the touch path, rotY is yaw and rotX is pitch; moving the mouse up looks up.
+            rotY = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * speedR * Time.deltaTime;
 
-            rotY += Input.GetAxis("Mouse Y") * speedR * Time.deltaTime;
-            rotY = Mathf.Clamp(rotY, minimumY, maximumY);
+            rotX -= Input.GetAxis("Mouse Y") * speedR * Time.deltaTime;
+            rotX = Mathf.Clamp(rotX, minimumY, maximumY);
 
-            transform.localEulerAngles = new Vector3(-rotY, rotX, 0);
+            transform.localEulerAngles = new Vector3(rotX, rotY, 0);
         }
         else if (axes == RotationAxes.MouseX)
         {
@@ -964,9 +963,9 @@ public class CameraControll : MonoBehaviour
         }
         else
         {
-            rotY += Input.GetAxis("Mouse Y") * speedR * Time.deltaTime;
-            rotY = Mathf.Clamp(rotY, minimumY, maximumY);
-            transform.localEulerAngles = new Vector3(-rotY, transform.localEulerAngles.y, 0);
+            rotX -= Input.GetAxis("Mouse Y") * speedR * Time.deltaTime;
+            rotX = Mathf.Clamp(rotX, minimumY, maximumY);
+            transform.localEulerAngles = new Vector3(rotX, transform.localEulerAngles.y, 0);
         }
         
         if (Mathf.Abs(rotY)>rangeY) rotY -= Mathf.Abs(rotY) / rotY * rangeY;
@@ -982,26 +981,26 @@ public class CameraControll : MonoBehaviour
         // so D beats A and S beats W.
         if (Input.GetKey(KeyCode.W))
         {
-            unit.y = Mathf.Cos(Mathf.Deg2Rad * (rotX));
-            unit.x = Mathf.Sin(Mathf.Deg2Rad * (rotX));
+            unit.y = Mathf.Cos(Mathf.Deg2Rad * (rotY));
+            unit.x = Mathf.Sin(Mathf.Deg2Rad * (rotY));
             mov_f = true;
         }
         if (Input.GetKey(KeyCode.S))
         {
-            unit.y = -Mathf.Cos(Mathf.Deg2Rad * (rotX));
-            unit.x = -Mathf.Sin(Mathf.Deg2Rad * (rotX));
+            unit.y = -Mathf.Cos(Mathf.Deg2Rad * (rotY));
+            unit.x = -Mathf.Sin(Mathf.Deg2Rad * (rotY));
             mov_f = true;
         }
         if (Input.GetKey(KeyCode.A))
         {
-            unit.y = -Mathf.Cos(Mathf.Deg2Rad * (rotX + 90));
-            unit.x = -Mathf.Sin(Mathf.Deg2Rad * (rotX + 90));
+            unit.y = -Mathf.Cos(Mathf.Deg2Rad * (rotY + 90));
+            unit.x = -Mathf.Sin(Mathf.Deg2Rad * (rotY + 90));
             mov_f = true;
         }
         if (Input.GetKey(KeyCode.D))
         {
-            unit.y = Mathf.Cos(Mathf.Deg2Rad * (rotX + 90));
-            unit.x = Mathf.Sin(Mathf.Deg2Rad * (rotX + 90));
+            unit.y = Mathf.Cos(Mathf.Deg2Rad * (rotY + 90));
+            unit.x = Mathf.Sin(Mathf.Deg2Rad * (rotY + 90));
             mov_f = true;
         }
 

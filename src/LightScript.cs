@@ -35,6 +35,7 @@ public class LightScript : MonoBehaviour
 
         if (skyThick < 0.46f && skyAlpha > 0.2f) {
             skyAlpha -= 0.001f;
+            RenderSettings.skybox.SetFloat("_BlendAlpha", skyAlpha);
         }
         else {
             if (cBit == 0)

@@ -45,7 +45,7 @@ public class Trigger2 : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (!CameraControll.phone) {
+		if (!CameraControll.phone && (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.E))) {
 			unlockElevator();
 		}
 		

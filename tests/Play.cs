@@ -75,6 +75,9 @@ public class Play
     // Turns the view by touch on the right half: 1.5 degrees a frame.
     public Play Turn(float degrees) => Drag(600, 240, Math.Sign(degrees) * 40, 0, (int)Math.Round(Math.Abs(degrees) / 1.5f));
 
-    // The action button in the top left.
-    public Play Tap() => Then("touch 0 down 20 470", "frames 1", "touch 0 up", "frames 1");
+    // Turns by touch to face the yaw, within the 1.5-degree step.
+    public Play Face(float yaw) => Turn(((yaw - CameraControll.rotY) % 360 + 540) % 360 - 180);
+
+    // Taps the action button in the top left; its frame ends with the finger lifting.
+    public string Tap() => Run("touch 0 down 20 470", "frames 1", "touch 0 up");
 }
