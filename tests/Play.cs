@@ -27,7 +27,7 @@ public class Play
         .Where(f => !f.IsLiteral && !f.IsInitOnly)
         .Select(f => (f, f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null))).ToArray();
 
-    public Play(bool desktop = false, GameData saved = null)
+    public Play(bool desktop = false, GameData saved = null, byte[] file = null)
     {
         // Fresh statics: values as they were, copies of arrays, new empty collections and objects.
         foreach (var (field, value) in fresh)
@@ -40,19 +40,22 @@ public class Play
             SaveData.Save();
             GameData.current = new GameData();
         }
+        if (file != null) File.WriteAllBytes(SaveFile, file);
         Console.SetOut(output);
         host = new Host(desktop);
     }
 
     // A third launch: past the loading screen straight into play.
-    public static Play InPlay(bool desktop = false) =>
-        new Play(desktop, new GameData { started = 2 }).Then("frames 110", "touch 0 down 400 240", "frames 1", "touch 0 up", "frames 40");
+    public static Play InPlay(int glass = 0, bool missionDone = false) =>
+        new Play(false, new GameData { started = 2, glassCounter = glass, missionCheck = missionDone }).Then("frames 110", "touch 0 down 400 240", "frames 1", "touch 0 up", "frames 40");
 
     public Play Then(params string[] commands)
     {
         Run(commands);
         return this;
     }
+
+    public string Printed => output.ToString();
 
     // Runs the commands and gives back what they printed.
     public string Run(params string[] commands)
@@ -65,6 +68,13 @@ public class Play
     public GameObject this[string name] => host.objects[name];
 
     public T Get<T>(string name) where T : class => host.objects[name].GetComponent<T>();
+
+    public bool Drawn(string image) => Host.Drawn(Get<UnityEngine.UI.Image>(image));
+
+    public float Alpha(string image) => Get<UnityEngine.UI.Image>(image).color.a;
+
+    // A tap in the middle of the screen, then the frames it takes a page to fade.
+    public Play Page() => Then("touch 0 down 400 240", "frames 1", "touch 0 up", "frames 40");
 
     public static string SaveFile => Path.Combine(Application.persistentDataPath, "storage.ms");
 
