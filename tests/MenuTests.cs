@@ -107,7 +107,9 @@ public class MenuTests
         Assert.Equal(1, CameraControll.menuMode);
         Assert.False(p.Drawn("back"));
 
-        p.Run("key G down", "frames 1", "key G up", "frames 60", "click pressOption0", "frames 60");
+        p.Run("click change_track", "frames 30", "key G down", "frames 1", "key G up", "frames 60");
+        Assert.Equal(3, CameraControll.menuMode);
+        p.Run("click pressOption0", "frames 60");
         Assert.Equal(p["option0"].transform.position, p["active"].transform.position);
         Assert.Equal(1, CameraControll.camTrack);
     }

@@ -11,7 +11,7 @@ namespace UnityEngine
         // A root-level copy of a game object with copies of its components.
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            GameObject src = original as GameObject ?? (original as Component).gameObject;
+            var src = original as GameObject;
             var copy = new GameObject(src.name + "(Clone)") { tag = src.tag, layer = src.layer };
             copy.transform.localScale = src.transform.localScale;
             copy.transform.position = position;
@@ -23,7 +23,7 @@ namespace UnityEngine
                 clone.gameObject = copy;
                 copy.components.Add(clone);
             }
-            return original is GameObject ? copy as T : copy.GetComponent(original.GetType()) as T;
+            return copy as T;
         }
     }
 
@@ -85,8 +85,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public new string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag => gameObject.tag;
+        public new string name => gameObject.name;
 
         public bool CompareTag(string t) => gameObject.CompareTag(t);
 
@@ -152,11 +151,7 @@ namespace UnityEngine
             set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         public Vector3 localEulerAngles
         {

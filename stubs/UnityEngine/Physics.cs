@@ -4,7 +4,7 @@ using System;
 
 namespace UnityEngine
 {
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
+    public enum CollisionDetectionMode { Discrete, ContinuousDynamic }
 
     public struct LayerMask
     {
