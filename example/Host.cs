@@ -142,15 +142,7 @@ public partial class Host
                 Input.axes["Mouse ScrollWheel"] = w.Length > 3 ? F(w[3]) : 0;
                 break;
             case "click":
-                Button button = behaviours.OfType<Button>().First();
-                try
-                {
-                    typeof(Button).GetMethod(w[1]).Invoke(button, null);
-                }
-                catch (TargetInvocationException e)
-                {
-                    Console.WriteLine($"{e.InnerException.GetType().Name}: {e.InnerException.Message}\n{e.InnerException.StackTrace}");
-                }
+                Send(behaviours.OfType<Button>().First(), w[1]);
                 if (quitAsked) Quit();
                 break;
             case "pointer":
