@@ -107,9 +107,7 @@ public class BuildingTests
         Assert.False(p.Get<Canvas>("Canvas_NumPad").enabled);
         p.Run("frames 25");
         Assert.InRange(p["keypad_door"].transform.eulerAngles.y, 90, 91.2f);
-        GameData.current = new GameData();
-        SaveData.Load();
-        Assert.True(GameData.current.lockedDoor);
+        Assert.True(Play.Saved().lockedDoor);
     }
 
     [Fact]
@@ -199,9 +197,7 @@ public class BuildingTests
         p.Run("enter letter_trigger", "frames 10");
         Assert.False(p.Get<Image>("gear2").enabled);
         p.Run("pause");
-        GameData.current = new GameData();
-        SaveData.Load();
-        Assert.True(GameData.current.missionCheck);
+        Assert.True(Play.Saved().missionCheck);
     }
 
     [Fact]

@@ -36,8 +36,7 @@ public class GlassTests
         // FixedUpdate moves and stops the pieces in slots 1 to 8.
         Assert.All(Enumerable.Range(0, 8), i => Assert.True(p.host.objects.Values.First(g => g.name.StartsWith($"v_u_t1_{i:000}")).GetComponent<Rigidbody>().isKinematic));
         p.Run("pause");
-        SaveData.Load();
-        Assert.Equal(2, GameData.current.glassCounter);
+        Assert.Equal(2, Play.Saved().glassCounter);
     }
 
     [Fact]

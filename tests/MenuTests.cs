@@ -59,8 +59,7 @@ public class MenuTests
         p.Face(290).Tap();
         p.Run("frames 1", "click change_track", "frames 30", "click pressQuit");
         Assert.True(p.host.ended);
-        SaveData.Load();
-        Assert.Equal(7, GameData.current.glassCounter);
+        Assert.Equal(7, Play.Saved().glassCounter);
     }
 
     [Fact]

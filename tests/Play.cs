@@ -78,6 +78,14 @@ public class Play
 
     public static string SaveFile => Path.Combine(Application.persistentDataPath, "storage.ms");
 
+    // What the game saved, read back through its own SaveData.Load.
+    public static GameData Saved()
+    {
+        GameData.current = new GameData();
+        SaveData.Load();
+        return GameData.current;
+    }
+
     // A finger dragged 40 px (full strength) from X Y by DX DY, held for the given frames.
     public Play Drag(float x, float y, float dx, float dy, int frames) =>
         Then($"touch 0 down {x} {y}", "frames 1", $"touch 0 move {x + dx} {y + dy}", $"frames {frames}", "touch 0 up", "frames 1");

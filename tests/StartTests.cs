@@ -8,20 +8,18 @@ public class StartTests
     public void LaunchesAreCountedUpToThreeAndSavedOnPauseAndQuit()
     {
         new Play().Run("pause");
-        SaveData.Load();
-        Assert.Equal(1, GameData.current.started);
+        Assert.Equal(1, Play.Saved().started);
 
         var third = Play.InPlay(glass: 4);
         Assert.False(third.Drawn("instruction"));
         Assert.Equal(0, third.Get<UnityEngine.UI.Image>("blurImage").material.GetFloat("_Size"));
         third.Run("quit");
         Assert.True(third.host.ended);
-        SaveData.Load();
-        Assert.Equal((3, 4), (GameData.current.started, GameData.current.glassCounter));
+        GameData saved = Play.Saved();
+        Assert.Equal((3, 4), (saved.started, saved.glassCounter));
 
         new Play(saved: new GameData { started = 3 }).Run("quit");
-        SaveData.Load();
-        Assert.Equal(3, GameData.current.started);
+        Assert.Equal(3, Play.Saved().started);
     }
 
     [Fact]
