@@ -153,9 +153,9 @@ public partial class Host
                 }
                 break;
             case "enter":
-                GameObject body = objects["figure_body"].activeInHierarchy ? objects["figure_body"] : objects["camSphere"];
-                inside.Add((objects[name], body.GetComponent<Collider>()));
-                ToTrigger(objects[name], "OnTriggerEnter", body.GetComponent<Collider>());
+                Collider body = (objects["figure_body"].activeInHierarchy ? objects["figure_body"] : objects["camSphere"]).GetComponent<Collider>();
+                inside.Add((objects[name], body));
+                ToTrigger(objects[name], "OnTriggerEnter", body);
                 break;
             case "exit":
                 int at = inside.FindIndex(e => e.trigger == objects[name]);

@@ -120,10 +120,9 @@ public partial class Host
         Make("nyil", new Vector3(-1, 4.3f, 2), Vector3.one);
         Make("letter", new Vector3(-1, 3.1f, 2), new Vector3(0.2f, 0.01f, 0.3f));
         var sliding = Trigger("sliding_trigger", new Vector3(0, 1, -6), new Vector3(2, 2, 2), typeof(triggerControl));
-        sliding.AddComponent<AudioSource>();
         var slide = sliding.GetComponent<triggerControl>();
         slide.audioClip = new AudioClip { name = "door_slide" };
-        slide.audioSource = sliding.GetComponent<AudioSource>();
+        slide.audioSource = sliding.AddComponent<AudioSource>();
         GameObject Panel(string name, float y, float z) => Make(name, new Vector3(0, y, z), new Vector3(0.5f, 1, 0.02f));
         (slide.ajtoL, slide.ajtoR, slide.ajtoL1, slide.ajtoR1) = (Panel("ajtoL", 1, -6), Panel("ajtoR", 1, -6), Panel("ajtoL1", 1, -6.05f), Panel("ajtoR1", 1, -6.05f));
         (slide.ajtoLu, slide.ajtoRu, slide.ajtoLu1, slide.ajtoRu1) = (Panel("ajtoLu", 2.2f, -6), Panel("ajtoRu", 2.2f, -6), Panel("ajtoLu1", 2.2f, -6.05f), Panel("ajtoRu1", 2.2f, -6.05f));
@@ -157,8 +156,9 @@ public partial class Host
         body.tag = "Player";
         body.AddComponent<Rigidbody>();
         body.AddComponent<Renderer>();
-        behaviours.Add(body.AddComponent<figure_control>());
-        body.GetComponent<figure_control>().cam = cam;
+        var figure = body.AddComponent<figure_control>();
+        figure.cam = cam;
+        behaviours.Add(figure);
         GameObject head = Make("figure_head", new Vector3(0, 0.75f, -1.5f), new Vector3(0.25f, 0.25f, 0.25f), null,
             typeof(Rigidbody), typeof(Renderer), typeof(figure_head));
         head.GetComponent<figure_head>().figure_body = body;

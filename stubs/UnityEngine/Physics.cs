@@ -104,7 +104,7 @@ namespace UnityEngine
         // Moves every active non-kinematic body by its velocity over one step.
         public static void Simulate(float step)
         {
-            foreach (GameObject g in GameObject.all.ToArray())
+            foreach (GameObject g in GameObject.all)
                 if (g.activeInHierarchy && g.GetComponent<Rigidbody>() is Rigidbody rb && !rb.isKinematic)
                     rb.transform.position = rb.transform.position + rb.velocity * step;
         }
