@@ -261,10 +261,9 @@ public class CameraControll : MonoBehaviour
                 if (loading_img_fade)
                 {
                     // Fades at 1.5 per second, about 0.67 s from full to clear.
-                    if (menuA > 0)
+                    if (loading_img.color.a > 0)
                     {
-                        menuA -= 1.5f * Time.deltaTime;
-                        loading_img.color = new Color(1f, 1f, 1f, menuA);
+                        loading_img.color = new Color(1f, 1f, 1f, loading_img.color.a - 1.5f * Time.deltaTime);
                     } else
                     {
                         loading_img.enabled = false;

@@ -43,7 +43,9 @@ public class StartTests
         p.Run("frames 10");
         Assert.NotEqual(hint, p.Alpha("instr_tap1"));
         Assert.True(p.Drawn("loading"));
-        p.Run("touch 0 down 400 240", "frames 1", "touch 0 up", "frames 35");
+        p.Run("touch 0 down 400 240", "frames 1", "touch 0 up", "frames 17");
+        Assert.InRange(p.Alpha("loading"), 0.4f, 0.5f);
+        p.Run("frames 20");
         Assert.False(p.Drawn("loading") || p.Drawn("instr_tap1"));
         Assert.Equal(0, CameraControll.menuMode);
         Assert.False(Play.InPlay().Drawn("instruction"));
@@ -53,7 +55,7 @@ public class StartTests
     [Fact]
     public void FirstRunPagesTurnOnTapsOnceTheirFadeEnds()
     {
-        var p = new Play().Then("frames 110", "touch 0 down 400 240", "frames 1", "touch 0 up", "frames 20");
+        var p = new Play().Then("frames 110", "touch 0 down 400 240", "frames 1", "touch 0 up", "frames 40");
         p.Run("touch 0 down 400 240", "frames 1", "touch 0 up", "frames 5");
         Assert.True(p.Drawn("instruction"));
         Assert.False(p.Drawn("instruction1"));
