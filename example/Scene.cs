@@ -59,9 +59,7 @@ public partial class Host
         foreach (string page in new[] { "instruction", "instruction1", "instruction2", "gear2i", "gear2" }) Ui(page, canvas, 400, 240, 0);
         Ui("gear", canvas, 760, 440, 0.5f, typeof(Events));
         for (int i = 0; i < 5; i++) Ui("st" + i, canvas, 400, 240, 0.5f);
-        Image act = Ui("st5", canvas, 50, 430, 0.68f);
-        act.rectTransform.sizeDelta = new Vector2(100, 100);
-        act.color = new Color(1, 1, 1, 0.68f);
+        Ui("st5", canvas, 50, 430, 0.68f).rectTransform.sizeDelta = new Vector2(100, 100);
         Ui("blurImage", canvas, 400, 240, 1);
         for (int i = 0; i < 3; i++) Ui("liftCall" + i, canvas, 740, 100 + 60 * i, 0, typeof(Events));
         Ui("lift_background", canvas, 740, 160, 0);

@@ -6,8 +6,6 @@ using Xunit;
 
 public class BuildingTests
 {
-    static Vector3 At(Play p, string name) => p[name].transform.position;
-
     // Into the car on floor 0: the car is called, the player turns to the lift and walks in.
     static Play IntoTheCar(Play p) =>
         p.Then("enter liftShaft", "frames 190").Face(270).Drag(200, 200, 0, 40, 72).Then("exit liftShaft");
@@ -18,15 +16,15 @@ public class BuildingTests
         var p = Play.InPlay().Then("enter liftShaft", "frames 10");
         Assert.True(p.Drawn("elevator_coming") && p.Drawn("elevator_coming1"));
         p.Run("frames 40");
-        Assert.Equal(1.5f - 50 * 0.6f * Host.Step, At(p, "lift").y, 3);
+        Assert.Equal(1.5f - 50 * 0.6f * Host.Step, p.At("lift").y, 3);
         p.Run("frames 140");
-        Assert.Equal(0.1f, At(p, "lf_a0").z, 2);
-        Assert.Equal(0.1f, At(p, "l0_ajto0").z, 2);
-        Assert.Equal(0.3f, At(p, "l1_ajto0").z, 3);
+        Assert.Equal(0.1f, p.At("lf_a0").z, 2);
+        Assert.Equal(0.1f, p.At("l0_ajto0").z, 2);
+        Assert.Equal(0.3f, p.At("l1_ajto0").z, 3);
         p.Run("exit liftShaft", "frames 90");
-        Assert.Equal(0.1f, At(p, "l0_ajto0").z, 2);
+        Assert.Equal(0.1f, p.At("l0_ajto0").z, 2);
         p.Run("frames 70");
-        Assert.Equal(0.3f, At(p, "l0_ajto0").z, 2);
+        Assert.Equal(0.3f, p.At("l0_ajto0").z, 2);
     }
 
     [Fact]
@@ -38,25 +36,25 @@ public class BuildingTests
         Assert.True(p.Drawn("liftCall1") && p.Drawn("lift_background"));
         p.Run("frames 60");
         Assert.True(p.Get<Image>("liftCall1").color.b < 1);
-        float y = At(p, "lift").y;
+        float y = p.At("lift").y;
         p.Run("frames 10");
-        Assert.Equal(y + 10 * 0.5f * Host.Step, At(p, "lift").y, 3);
-        Assert.Equal(At(p, "lift").y + 0.7f, At(p, "Main Camera").y, 3);
+        Assert.Equal(y + 10 * 0.5f * Host.Step, p.At("lift").y, 3);
+        Assert.Equal(p.At("lift").y + 0.7f, p.At("Main Camera").y, 3);
         p.Run("frames 150");
         Assert.Equal(1, Elevator.level);
         Assert.Equal(new Color(0.5f, 1, 0, 1), p.Get<Image>("liftCall1").color);
         p.Run("frames 50");
-        Assert.Equal(0.1f, At(p, "l1_ajto0").z, 2);
+        Assert.Equal(0.1f, p.At("l1_ajto0").z, 2);
 
         p.Run("click button_call2");
         Assert.Equal(new Color(1, 1, 1, 1), p.Get<Image>("liftCall1").color);
         p.Run("frames 300");
         Assert.Equal(2, Elevator.level);
-        Assert.Equal(0.1f, At(p, "l2_ajto0").z, 2);
+        Assert.Equal(0.1f, p.At("l2_ajto0").z, 2);
 
         p.Then("enter liftShaft").Face(90).Drag(200, 200, 0, 40, 20).Then("exit liftShaft", "frames 160");
         Assert.False(Elevator.in_lift);
-        Assert.Equal(0.3f, At(p, "l2_ajto0").z, 2);
+        Assert.Equal(0.3f, p.At("l2_ajto0").z, 2);
     }
 
     [Fact]
@@ -148,18 +146,18 @@ public class BuildingTests
         p.Tap();
         p.Run("frames 120");
         Assert.True(Elevator.openAllDoor);
-        Assert.All(new[] { "l0_ajto0", "l1_ajto0", "l2_ajto0" }, d => Assert.Equal(0.1f, At(p, d).z, 2));
+        Assert.All(new[] { "l0_ajto0", "l1_ajto0", "l2_ajto0" }, d => Assert.Equal(0.1f, p.At(d).z, 2));
         Assert.InRange(p["e_box_ajto"].transform.eulerAngles.y, 120, 121.3f);
         Assert.False(p["teto_t"].activeSelf);
         Assert.True(p["nyil"].activeSelf && p["letter"].activeSelf);
-        Assert.Equal(At(p, "camSphere").y + 0.52f, At(p, "Main Camera").y, 3);
+        Assert.Equal(p.At("camSphere").y + 0.52f, p.At("Main Camera").y, 3);
         Assert.Equal(0, CameraControll.glassCount);
 
         p.Tap();
         p.Run("frames 120");
         Assert.False(Elevator.openAllDoor || p["nyil"].activeSelf);
         Assert.True(p["teto_t"].activeSelf);
-        Assert.Equal(0.3f, At(p, "l1_ajto0").z, 2);
+        Assert.Equal(0.3f, p.At("l1_ajto0").z, 2);
         Assert.InRange((p["e_box_ajto"].transform.eulerAngles.y + 180) % 360, 178.6f, 181.4f);
     }
 
@@ -178,12 +176,12 @@ public class BuildingTests
         var p = Play.InPlay().Then("enter letter_trigger", "frames 100", "exit letter_trigger");
         Assert.False(p.Drawn("gear2"));
         AtTheBox(p).Then("click unlock_elevator", "frames 10");
-        float bob = At(p, "nyil").y;
+        float bob = p.At("nyil").y;
         p.Run("frames 10");
-        Assert.NotEqual(bob, At(p, "nyil").y);
+        Assert.NotEqual(bob, p.At("nyil").y);
 
         p.Run("enter letter_trigger", "frames 40");
-        Assert.True(At(p, "letter").y > 3.1f);
+        Assert.True(p.At("letter").y > 3.1f);
         p.Run("frames 90");
         Assert.False(p["nyil"].activeSelf);
         Assert.True(p.Drawn("gear2"));
@@ -215,15 +213,15 @@ public class BuildingTests
     public void SlidingDoorsOpenOuterFirstAndSnapBack()
     {
         var p = Play.InPlay();
-        Vector3 start = At(p, "ajtoL1");
+        Vector3 start = p.At("ajtoL1");
         Assert.Equal("sound: door_slide", p.Run("enter sliding_trigger", "frames 20").Trim());
-        Assert.True(At(p, "ajtoL").x > 0.2f && At(p, "ajtoR").x < -0.2f);
-        Assert.Equal(start, At(p, "ajtoL1"));
+        Assert.True(p.At("ajtoL").x > 0.2f && p.At("ajtoR").x < -0.2f);
+        Assert.Equal(start, p.At("ajtoL1"));
         p.Run("frames 40");
-        Assert.Equal((0.505f, 0.255f), (At(p, "ajtoL").x, At(p, "ajtoL1").x));
+        Assert.Equal((0.505f, 0.255f), (p.At("ajtoL").x, p.At("ajtoL1").x));
         p.Run("exit sliding_trigger", "frames 60");
-        Assert.Equal(start, At(p, "ajtoL1"));
-        Assert.Equal(0, At(p, "ajtoR").x);
+        Assert.Equal(start, p.At("ajtoL1"));
+        Assert.Equal(0, p.At("ajtoR").x);
     }
 
     [Fact]
@@ -234,6 +232,6 @@ public class BuildingTests
         typeof(triggerControl).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(door, new object[] { p.Get<Collider>("camSphere") });
         Assert.Equal(0, (int)typeof(triggerControl).GetField("d0count", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(door));
         Assert.Equal("sound: door_slide", p.Run("enter sliding_trigger", "frames 20").Trim());
-        Assert.True(At(p, "ajtoL").x > 0.2f);
+        Assert.True(p.At("ajtoL").x > 0.2f);
     }
 }

@@ -14,8 +14,6 @@ public class GlassTests
         return p;
     }
 
-    static Vector3 At(Play p, string name) => p[name].transform.position;
-
     [Fact]
     public void TapsBreakTheFacedPanesWhichFlyOutAndStop()
     {
@@ -24,15 +22,15 @@ public class GlassTests
         string second = p.Face(Yaw("g_u_030")).Tap();
         Assert.False(p["g_u_005"].activeSelf);
         Assert.Equal(2, CameraControll.glassCount);
-        Assert.Equal(At(p, "g_u_030"), At(p, "vaz_u_t1s"));
+        Assert.Equal(p.At("g_u_030"), p.At("vaz_u_t1s"));
         Assert.StartsWith("sound: glass", first.Trim());
         Assert.NotEqual(first, second);
 
-        float z = At(p, "v_u_t1_001").z;
+        float z = p.At("v_u_t1_001").z;
         p.Run("frames 20");
-        Assert.True(At(p, "v_u_t1_001").z > z);
+        Assert.True(p.At("v_u_t1_001").z > z);
         p.Run("frames 150");
-        Assert.True(At(p, "v_u_t1_001").z >= 3.98f);
+        Assert.True(p.At("v_u_t1_001").z >= 3.98f);
         // FixedUpdate moves and stops the pieces in slots 1 to 8.
         Assert.All(Enumerable.Range(0, 8), i => Assert.True(p.host.objects.Values.First(g => g.name.StartsWith($"v_u_t1_{i:000}")).GetComponent<Rigidbody>().isKinematic));
         p.Run("pause");
@@ -67,7 +65,7 @@ public class GlassTests
             ("g_u_030", 1), ("g_u_40k", 8), ("g_u_50l", 7), ("g_u_60d", 5), ("g_u_76d", 4), ("g_u_20a", 2), ("g_u_door", 9),
             ("g_u_ajto", 10), ("g_u_in13", 11), ("g_u_110b", 0) };
         foreach (var (pane, set) in rules)
-            Assert.Equal(At(Break(p, pane), pane), At(p, $"vaz_u_t{set}s"));
+            Assert.Equal(Break(p, pane).At(pane), p.At($"vaz_u_t{set}s"));
         Assert.False(p["g_u_110"].activeSelf);
     }
 

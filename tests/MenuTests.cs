@@ -15,12 +15,12 @@ public class MenuTests
         Assert.Equal(270, p["gear"].transform.eulerAngles.z, 1);
         Assert.Equal(new[] { "4", "1" }, new[] { 0, 1 }.Select(i => p.Get<Image>("counter" + i).sprite.name));
         Assert.False(p.Drawn("counter2"));
-        Assert.Equal(330 - 3 * CameraControll.menuNumOffset, p["smash"].transform.position.x);
+        Assert.Equal(330 - 3 * CameraControll.menuNumOffset, p.At("smash").x);
         Assert.False(p.Get<Canvas>("Canvas_NumPad").enabled || p.Get<Image>("elevator_unlock").enabled);
 
         p.Run("click pressBack", "frames 30");
         Assert.All(menu, m => Assert.False(p.Drawn(m)));
-        Assert.Equal(330, p["smash"].transform.position.x);
+        Assert.Equal(330, p.At("smash").x);
         Assert.Equal(0, p["gear"].transform.eulerAngles.z, 1);
         p.Run("key Escape down", "frames 1", "key Escape up", "frames 30");
         Assert.True(p.Drawn("info"));
@@ -99,7 +99,7 @@ public class MenuTests
         Assert.True(p.Drawn("back"));
 
         p.Run("click pressOption1", "frames 60");
-        Assert.Equal(p["option1"].transform.position, p["active"].transform.position);
+        Assert.Equal(p.At("option1"), p.At("active"));
         Assert.Equal(-1, CameraControll.camTrack);
         Assert.Equal("character0", p.Get<Renderer>("figure_body").material.mainTexture.name);
         Assert.Equal("character0", p.Get<Renderer>("figure_head").material.mainTexture.name);
@@ -109,7 +109,7 @@ public class MenuTests
         p.Run("click change_track", "frames 30", "key G down", "frames 1", "key G up", "frames 60");
         Assert.Equal(3, CameraControll.menuMode);
         p.Run("click pressOption0", "frames 60");
-        Assert.Equal(p["option0"].transform.position, p["active"].transform.position);
+        Assert.Equal(p.At("option0"), p.At("active"));
         Assert.Equal(1, CameraControll.camTrack);
     }
 

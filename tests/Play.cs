@@ -47,7 +47,7 @@ public class Play
 
     // A third launch: past the loading screen straight into play.
     public static Play InPlay(int glass = 0, bool missionDone = false) =>
-        new Play(false, new GameData { started = 2, glassCounter = glass, missionCheck = missionDone }).Then("frames 110", "touch 0 down 400 240", "frames 1", "touch 0 up", "frames 40");
+        new Play(false, new GameData { started = 2, glassCounter = glass, missionCheck = missionDone }).Then("frames 110").Page();
 
     public Play Then(params string[] commands)
     {
@@ -66,6 +66,8 @@ public class Play
     }
 
     public GameObject this[string name] => host.objects[name];
+
+    public Vector3 At(string name) => host.objects[name].transform.position;
 
     public T Get<T>(string name) where T : class => host.objects[name].GetComponent<T>();
 

@@ -10,10 +10,9 @@ public class SaveTests
         new Play();
         GameData.current = new GameData { started = 2, glassCounter = 41, lockedDoor = true, missionCheck = true };
         SaveData.Save();
-        GameData.current = new GameData();
-        SaveData.Load();
+        GameData loaded = Play.Saved();
         Assert.Equal(10, new FileInfo(Play.SaveFile).Length);
-        Assert.Equal((2, 41, true, true), (GameData.current.started, GameData.current.glassCounter, GameData.current.lockedDoor, GameData.current.missionCheck));
+        Assert.Equal((2, 41, true, true), (loaded.started, loaded.glassCounter, loaded.lockedDoor, loaded.missionCheck));
     }
 
     [Fact]

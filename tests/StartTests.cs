@@ -55,7 +55,7 @@ public class StartTests
     [Fact]
     public void FirstRunPagesTurnOnTapsOnceTheirFadeEnds()
     {
-        var p = new Play().Then("frames 110", "touch 0 down 400 240", "frames 1", "touch 0 up", "frames 40");
+        var p = new Play().Then("frames 110").Page();
         p.Run("touch 0 down 400 240", "frames 1", "touch 0 up", "frames 5");
         Assert.True(p.Drawn("instruction"));
         Assert.False(p.Drawn("instruction1"));

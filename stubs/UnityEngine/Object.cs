@@ -19,7 +19,7 @@ namespace UnityEngine
             foreach (Component c in src.components)
             {
                 if (c is Transform) continue;
-                var clone = (Component)c.MemberwiseCloneComponent();
+                var clone = (Component)c.MemberwiseClone();
                 clone.gameObject = copy;
                 copy.components.Add(clone);
             }
@@ -90,8 +90,6 @@ namespace UnityEngine
         public bool CompareTag(string t) => gameObject.CompareTag(t);
 
         public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
-
-        internal object MemberwiseCloneComponent() => MemberwiseClone();
     }
 
     public class Behaviour : Component

@@ -1,6 +1,7 @@
 // A stand-in for the Unity engine: rigid bodies moved by their velocity, box colliders and
 // raycasts. No gravity and no contact solving: a physics engine is not rebuilt.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -88,11 +89,11 @@ namespace UnityEngine
             foreach (GameObject g in GameObject.all)
             {
                 if (!g.activeInHierarchy || g.layer == IgnoreRaycast) continue;
-                foreach (Component c in g.components)
+                foreach (Collider c in g.components.OfType<Collider>())
                 {
-                    float t = c is Collider col ? col.Hit(ray.origin, ray.direction) : -1;
+                    float t = c.Hit(ray.origin, ray.direction);
                     if (t >= 0 && t <= maxDistance && (hitInfo.collider == null || t < hitInfo.distance))
-                        hitInfo = new RaycastHit { collider = (Collider)c, distance = t, point = ray.origin + ray.direction * t };
+                        hitInfo = new RaycastHit { collider = c, distance = t, point = ray.origin + ray.direction * t };
                 }
             }
             return hitInfo.collider != null;
