@@ -290,6 +290,18 @@ public class CameraControll : MonoBehaviour
             }
 
         }
+        // PC controlling: key and button downs hold for one frame, so they are read here in Update
+        if (!phone)
+        {
+            if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.E))
+            {
+                action();
+            }
+            if (Input.GetKeyDown(KeyCode.Space))
+            {
+                changeTrack();
+            }
+        }
         if (Events.isClickedUI) for (int i = 0; i < 5; i++) vti[i].enabled = false;
 
         if (action_e1)
@@ -779,7 +791,7 @@ public class CameraControll : MonoBehaviour
         // get glass
         if (uveg[2].transform.position.z < 3.98f)
         {
-            for (int i = 1; i < 9; i++)
+            for (int i = 1; i < vu_db; i++)
             {
                 if (!uveg[i].GetComponent<Rigidbody>().isKinematic)
                 {
@@ -788,23 +800,11 @@ public class CameraControll : MonoBehaviour
                 }
             }
         } else
-            for (int i = 1; i < 9; i++)
+            for (int i = 1; i < vu_db; i++)
             {
                 uveg[i].GetComponent<Rigidbody>().isKinematic = true;
             }
 
-        // PC controlling
-        if (!phone)
-        {
-            if (Input.GetMouseButtonDown(0) || Input.GetKeyDown(KeyCode.E))
-            {
-                action();
-            }
-            if (Input.GetKeyDown(KeyCode.Space))
-            {
-                changeTrack();
-            }
-        }
         // change track
         if (changetrack)
         {
@@ -1190,7 +1190,7 @@ public class CameraControll : MonoBehaviour
             if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(0).phase == TouchPhase.Stationary)
             {
                 if (Input.GetTouch(0).position.x < act.rectTransform.sizeDelta.x &&
-                    Input.GetTouch(0).position.y > Screen.height - act.rectTransform.sizeDelta.y)
+                    Input.GetTouch(0).position.y > Screen.height - act.rectTransform.sizeDelta.y*sizeChange1)
                 {
                     action_e = true;
                 }
@@ -1238,6 +1238,8 @@ public class CameraControll : MonoBehaviour
         else if (Input.touchCount > 1)
         {
             Touch[] touch = Input.touches;
+            // Only a finger on its half this step sets a direction; an earlier drag leaves none.
+            disM = 0; disR = 0;
             if (touch[0].phase == TouchPhase.Began)
             {
                 if (touch[0].position.x < act.rectTransform.sizeDelta.x &&
@@ -1344,8 +1346,8 @@ public class CameraControll : MonoBehaviour
                 {
                     startP0 = startP1;
                 }
-            // With two fingers, move and rotate run once, using the last direction each finger
-            // stored. Movement is skipped while either finger is on the action button.
+            // With two fingers, move and rotate run once, using the direction each finger stored
+            // this step. Movement is skipped while either finger is on the action button.
             if (!action_e) move();
             rotate();
         }
@@ -1501,11 +1503,11 @@ public class CameraControll : MonoBehaviour
                 glassCount++;
                 hit.collider.gameObject.SetActive(false);
                 // For a name with "b", the name with trailing b's removed is looked up and hidden
-                // too. A match must exist in the scene, since Find's result is used directly.
+                // too. A partner already hidden is not found and stays as it is.
                 if (name.Contains("b"))
                 {
                     name = name.TrimEnd('b');
-                    GameObject.Find(name).SetActive(false);
+                    GameObject.Find(name)?.SetActive(false);
                 }
 
                 // Must run before the range checks below, because it sets name_id from the hit

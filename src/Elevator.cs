@@ -269,7 +269,7 @@ public class Elevator : MonoBehaviour
             liftZ += 0.5f * Time.deltaTime * liftDirC;
 
             if (liftZ < -0.1f) {
-                liftZ += 0.5f * Time.deltaTime * liftDirC;
+                liftZ -= 0.5f * Time.deltaTime * liftDirC;
             }
 
             if (liftZ > 3.1f) {
@@ -600,17 +600,18 @@ public class Elevator : MonoBehaviour
             bool correct = false;
             int num = -1;
 
-            // num counts entered digits found in the code, starting at -1, so num == 3 means all
-            // four matched. With distinct code digits the order of entry doesn't matter.
+            // num counts code digits found among the entered ones, from -1, so num == 3 means all
+            // four were entered. With distinct code digits the order of entry doesn't matter.
             if (rnd2 == 0)
             {
                 for (int i = 0; i < 4; i++)
                 {
                     for (int j = 0; j < 4; j++)
                     {
-                        if (door_code[i] == door_code0[j])
+                        if (door_code[j] == door_code0[i])
                         {
                             num++;
+                            break;
                         }
                     }
                 }
@@ -629,9 +630,10 @@ public class Elevator : MonoBehaviour
                 {
                     for (int j = 0; j < 4; j++)
                     {
-                        if (door_code[i] == door_code1[j])
+                        if (door_code[j] == door_code1[i])
                         {
                             num++;
+                            break;
                         }
                     }
                 }
@@ -650,9 +652,10 @@ public class Elevator : MonoBehaviour
                 {
                     for (int j = 0; j < 4; j++)
                     {
-                        if (door_code[i] == door_code2[j])
+                        if (door_code[j] == door_code2[i])
                         {
                             num++;
+                            break;
                         }
                     }
                 }

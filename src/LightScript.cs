@@ -31,6 +31,7 @@ public class LightScript : MonoBehaviour
         // Steps are per frame, so at 0.0015 the drop from 1.28 to 0.17 takes 740 frames.
         if (skyThick > 0.17f) {
             skyThick -= 0.0015f;
+            RenderSettings.skybox.SetFloat("_AtmosphereThickness", skyThick);
         }
 
         if (skyThick < 0.46f && skyAlpha > 0.2f) {

@@ -60,10 +60,10 @@ public class figure_head : MonoBehaviour
 
     private float conv3(float num) {
         if (num < 0.0f) {
-            conv3(num + 360.0f);
+            num = conv3(num + 360.0f);
             return num;
         } else if(num > 360.0f) {
-            conv3(num - 360.0f);
+            num = conv3(num - 360.0f);
             return num;
         } else {
             return num;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 public class triggerControl : MonoBehaviour {
@@ -15,6 +16,8 @@ public class triggerControl : MonoBehaviour {
     public AudioClip audioClip;
 
     private int d0count = 0;
+    // The colliders counted on entry, so an exit after a camera mode change matches its entry.
+    private List<Collider> counted = new List<Collider>();
 
     private Vector3 ajtoL_v;
     private Vector3 ajtoL1_v;
@@ -52,6 +55,7 @@ public class triggerControl : MonoBehaviour {
             }
 
             d0count++;
+            counted.Add(other);
 
             dExit = false;
         }
@@ -65,18 +69,16 @@ public class triggerControl : MonoBehaviour {
             {
                 vec.x += d0speed * Time.deltaTime;
 
-                // The outer panels' X is set straight from vec.x rather than from their start X,
-                // so they assume a door centred on world X 0.
-                ajtoL.transform.position = new Vector3(vec.x, ajtoL_v.y, ajtoL_v.z);
+                ajtoL.transform.position = new Vector3(ajtoL_v.x + vec.x, ajtoL_v.y, ajtoL_v.z);
                 ajtoLu.transform.position = new Vector3(ajto_u[0].x + vec.x - 0.004f, ajto_u[0].y, ajto_u[0].z);
-                ajtoR.transform.position = new Vector3(-vec.x, ajtoL_v.y, ajtoL_v.z);
+                ajtoR.transform.position = new Vector3(ajtoR_v.x - vec.x, ajtoR_v.y, ajtoR_v.z);
                 ajtoRu.transform.position = new Vector3(ajto_u[2].x - vec.x - 0.004f, ajto_u[2].y, ajto_u[2].z);
 
                 if (vec.x > 0.25f)
                 {
-                    ajtoL1.transform.position = new Vector3(vec.x - 0.25f, ajtoL1_v.y, ajtoL1_v.z);
+                    ajtoL1.transform.position = new Vector3(ajtoL1_v.x + vec.x - 0.25f, ajtoL1_v.y, ajtoL1_v.z);
                     ajtoLu1.transform.position = new Vector3(ajto_u[1].x + vec.x - 0.25f - 0.004f, ajto_u[1].y, ajto_u[1].z);
-                    ajtoR1.transform.position = new Vector3(-(vec.x - 0.25f), ajtoL1_v.y, ajtoL1_v.z);
+                    ajtoR1.transform.position = new Vector3(ajtoR1_v.x - (vec.x - 0.25f), ajtoR1_v.y, ajtoR1_v.z);
                     ajtoRu1.transform.position = new Vector3(ajto_u[3].x - (vec.x - 0.25f) - 0.004f, ajto_u[3].y, ajto_u[3].z);
                 }
             }
@@ -84,14 +86,14 @@ public class triggerControl : MonoBehaviour {
             {
                 // Once vec.x reaches 0.5 the panels are held at fixed open positions every frame,
                 // without advancing vec.x.
-                ajtoL.transform.position = new Vector3(0.505f, ajtoL_v.y, ajtoL_v.z);
+                ajtoL.transform.position = new Vector3(ajtoL_v.x + 0.505f, ajtoL_v.y, ajtoL_v.z);
                 ajtoLu.transform.position = new Vector3(ajto_u[0].x + 0.505f - 0.004f, ajto_u[0].y, ajto_u[0].z);
-                ajtoR.transform.position = new Vector3(-0.497f, ajtoL_v.y, ajtoL_v.z);
+                ajtoR.transform.position = new Vector3(ajtoR_v.x - 0.497f, ajtoR_v.y, ajtoR_v.z);
                 ajtoRu.transform.position = new Vector3(ajto_u[2].x - 0.497f - 0.004f, ajto_u[2].y, ajto_u[2].z);
 
-                ajtoL1.transform.position = new Vector3(0.255f, ajtoL1_v.y, ajtoL1_v.z);
+                ajtoL1.transform.position = new Vector3(ajtoL1_v.x + 0.255f, ajtoL1_v.y, ajtoL1_v.z);
                 ajtoLu1.transform.position = new Vector3(ajto_u[1].x + 0.255f - 0.004f, ajto_u[1].y, ajto_u[1].z);
-                ajtoR1.transform.position = new Vector3(-0.246f, ajtoL1_v.y, ajtoL1_v.z);
+                ajtoR1.transform.position = new Vector3(ajtoR1_v.x - 0.246f, ajtoR1_v.y, ajtoR1_v.z);
                 ajtoRu1.transform.position = new Vector3(ajto_u[3].x - 0.246f - 0.004f, ajto_u[3].y, ajto_u[3].z);
             }
         }
@@ -99,7 +101,7 @@ public class triggerControl : MonoBehaviour {
 
     void OnTriggerExit(Collider other)
     {
-        if (CameraControll.camTrack == -1 && other.CompareTag("Player") || CameraControll.camTrack == 1)
+        if (counted.Remove(other))
         {
             d0count--;
         }
@@ -122,16 +124,16 @@ public class triggerControl : MonoBehaviour {
                 // s (0.5 / 0.6024).
                 vec.x -= d0speed * Time.deltaTime;
 
-                ajtoL.transform.position = new Vector3(vec.x, ajtoL_v.y, ajtoL_v.z);
+                ajtoL.transform.position = new Vector3(ajtoL_v.x + vec.x, ajtoL_v.y, ajtoL_v.z);
                 ajtoLu.transform.position = new Vector3(ajto_u[0].x + vec.x - 0.004f, ajto_u[0].y, ajto_u[0].z);
-                ajtoR.transform.position = new Vector3(-vec.x, ajtoL_v.y, ajtoL_v.z);
+                ajtoR.transform.position = new Vector3(ajtoR_v.x - vec.x, ajtoR_v.y, ajtoR_v.z);
                 ajtoRu.transform.position = new Vector3(ajto_u[2].x - vec.x - 0.004f, ajto_u[2].y, ajto_u[2].z);
 
                 if (vec.x > 0.25f)
                 {
-                    ajtoL1.transform.position = new Vector3(vec.x - 0.25f, ajtoL1_v.y, ajtoL1_v.z);
+                    ajtoL1.transform.position = new Vector3(ajtoL1_v.x + vec.x - 0.25f, ajtoL1_v.y, ajtoL1_v.z);
                     ajtoLu1.transform.position = new Vector3(ajto_u[1].x + vec.x - 0.25f - 0.004f, ajto_u[1].y, ajto_u[1].z);
-                    ajtoR1.transform.position = new Vector3(-(vec.x - 0.25f), ajtoL1_v.y, ajtoL1_v.z);
+                    ajtoR1.transform.position = new Vector3(ajtoR1_v.x - (vec.x - 0.25f), ajtoR1_v.y, ajtoR1_v.z);
                     ajtoRu1.transform.position = new Vector3(ajto_u[3].x - (vec.x - 0.25f) - 0.004f, ajto_u[3].y, ajto_u[3].z);
                 }
             }

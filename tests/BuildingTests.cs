@@ -212,22 +212,29 @@ public class BuildingTests
     [Fact]
     public void SlidingDoorsOpenOuterFirstAndSnapBack()
     {
-        var p = Play.InPlay();
+        // A door away from world X 0 slides from where it stands.
+        var p = new Play();
+        foreach (string panel in new[] { "ajtoL", "ajtoR", "ajtoL1", "ajtoR1", "ajtoLu", "ajtoRu", "ajtoLu1", "ajtoRu1" })
+            p[panel].transform.position += new Vector3(2, 0, 0);
         Vector3 start = p.At("ajtoL1");
         Assert.Equal("sound: door_slide", p.Run("enter sliding_trigger", "frames 20").Trim());
-        Assert.True(p.At("ajtoL").x > 0.2f && p.At("ajtoR").x < -0.2f);
+        Assert.True(p.At("ajtoL").x > 2.2f && p.At("ajtoR").x < 1.8f);
         Assert.Equal(start, p.At("ajtoL1"));
         p.Run("frames 40");
-        Assert.Equal((0.505f, 0.255f), (p.At("ajtoL").x, p.At("ajtoL1").x));
+        Assert.Equal(2.505f, p.At("ajtoL").x, 3);
+        Assert.Equal(2.255f, p.At("ajtoL1").x, 3);
         p.Run("exit sliding_trigger", "frames 60");
         Assert.Equal(start, p.At("ajtoL1"));
-        Assert.Equal(0, p.At("ajtoR").x);
+        Assert.Equal(2, p.At("ajtoR").x);
     }
 
     [Fact]
     public void InThirdPersonOnlyThePlayerOpensSlidingDoors()
     {
-        var p = Play.InPlay().Then("click change_track", "frames 30", "click pressSelect", "frames 60", "click pressOption1", "frames 60");
+        // Walked in in first person and out in third, the door still closes behind.
+        var p = Play.InPlay().Then("enter sliding_trigger", "frames 60", "click change_track", "frames 30", "click pressSelect", "frames 60",
+            "click pressOption1", "frames 60", "exit sliding_trigger", "frames 60");
+        Assert.Equal(0, p.At("ajtoL").x);
         var door = p.Get<triggerControl>("sliding_trigger");
         typeof(triggerControl).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(door, new object[] { p.Get<Collider>("camSphere") });
         Assert.Equal(0, (int)typeof(triggerControl).GetField("d0count", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(door));

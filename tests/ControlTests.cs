@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -88,7 +89,10 @@ public class ControlTests
         p.Run("key W up", "key S up", "key Q down", "frames 5", "key Q up");
         Assert.True(p.At("camSphere").y > from.y);
 
-        p.Run("key Space down", "frames 1", "key Space up", "frames 1");
+        // A frame with two physics steps still takes the press once.
+        p.Run("key Space down");
+        typeof(CameraControll).GetMethod("FixedUpdate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p.Get<CameraControll>("Main Camera"), null);
+        p.Run("frames 1", "key Space up", "frames 1");
         Assert.Equal(-1, CameraControll.camTrack);
         float around = CameraControll.angleAroundPlayer;
         p.Run("mouse 10 0 0.1", "frames 2");

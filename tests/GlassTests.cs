@@ -31,8 +31,8 @@ public class GlassTests
         Assert.True(p.At("v_u_t1_001").z > z);
         p.Run("frames 150");
         Assert.True(p.At("v_u_t1_001").z >= 3.98f);
-        // FixedUpdate moves and stops the pieces in slots 1 to 8.
-        Assert.All(Enumerable.Range(0, 8), i => Assert.True(p.host.objects.Values.First(g => g.name.StartsWith($"v_u_t1_{i:000}")).GetComponent<Rigidbody>().isKinematic));
+        // FixedUpdate moves and stops every piece of the set.
+        Assert.All(Enumerable.Range(0, 10), i => Assert.True(p.host.objects.Values.First(g => g.name.StartsWith($"v_u_t1_{i:000}")).GetComponent<Rigidbody>().isKinematic));
         p.Run("pause");
         Assert.Equal(2, Play.Saved().glassCounter);
     }

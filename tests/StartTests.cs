@@ -78,9 +78,10 @@ public class StartTests
         Assert.True(light.color.r > 0.98f);
         p.Run("frames 150");
         Assert.True(light.color.r < 0.02f);
-        Assert.Contains("skybox _BlendAlpha=1\n", p.Run("screen"));
+        Assert.Contains("skybox _BlendAlpha=1 _AtmosphereThickness=0.83\n", p.Run("screen"));
         p.Run("frames 400");
         Assert.InRange(RenderSettings.skybox.GetFloat("_BlendAlpha"), 0.2f, 0.99f);
+        Assert.Equal(1.28f - 700 * 0.0015f, RenderSettings.skybox.GetFloat("_AtmosphereThickness"), 3);
         Assert.Contains("skybox _BlendAlpha=0.", p.Run("screen"));
     }
 
