@@ -198,8 +198,8 @@ public class CameraControll : MonoBehaviour
         loadGlass(10, 9);
         loadGlass(11, 10);
 
-        // Seeds the working arrays with set 0 so FixedUpdate has objects in uveg[1..8] before the
-        // first break.
+        // Seeds the working arrays with set 0 so FixedUpdate has a piece in uveg[2] to check before
+        // the first break.
         for (int i = 0; i < g[0].db; i++)
         {
             uveg[i] = g[0].v_u_t[i];
