@@ -45,8 +45,8 @@ public class CameraControll : MonoBehaviour
     public static float camDist2 = 0.52f;
     private float curDist;
     private float offsetX, offsetZ;
-    private float sdfp;
-    private float s2fp;
+    private float distStep;
+    private float nextDist;
 
     public RotationAxes axes = RotationAxes.MouseXAndY;
     public LayerMask CamOcclusion;
@@ -87,14 +87,14 @@ public class CameraControll : MonoBehaviour
     private int modulo=0;
     private float window_rot, window_rot2;
     private int name_id;
-    private string name;
-    private int ok0;
+    private string hitName;
+    private int setChosen;
     public bool action_e = false, action_e1 = false;
 
     public Sprite[] menuNumbers = new Sprite[10];
     private float gearRot=0, gearRotDir=1;
    
-    private Image[] vti=new Image[5];
+    private Image[] stickImg=new Image[5];
 
     public static bool phone = true;
     public static string menuNumString;
@@ -105,7 +105,7 @@ public class CameraControll : MonoBehaviour
 
     public static float creatorA;
     
-    private int intsrCounter=0;
+    private int instrCounter=0;
     
     private float actColor = 1, actColors = -1;
     private Image loading_img, loading_text, loading_tap;
@@ -173,12 +173,12 @@ public class CameraControll : MonoBehaviour
         
         for(int i = 0; i < 4; i++)
         {
-            vti[i] = GameObject.Find("Canvas/st"+i).GetComponent<Image>();
-            vti[i].enabled = false;
+            stickImg[i] = GameObject.Find("Canvas/st"+i).GetComponent<Image>();
+            stickImg[i].enabled = false;
         }
 
-        vti[4] = GameObject.Find("Canvas/st4").GetComponent<Image>();
-        vti[4].enabled = false;
+        stickImg[4] = GameObject.Find("Canvas/st4").GetComponent<Image>();
+        stickImg[4].enabled = false;
 
         camBody = GameObject.Find("camSphere").GetComponent<Rigidbody>();
         camBodyV = camBody.transform.position;
@@ -198,14 +198,14 @@ public class CameraControll : MonoBehaviour
         loadGlass(10, 9);
         loadGlass(11, 10);
 
-        // Seeds the working arrays with set 0 so FixedUpdate has a piece in uveg[2] to check before
-        // the first break.
-        for (int i = 0; i < g[0].db; i++)
+        // Seeds the working arrays with set 0 so FixedUpdate has a piece in pieces[2] to check
+        // before the first break.
+        for (int i = 0; i < glass[0].db; i++)
         {
-            uveg[i] = g[0].v_u_t[i];
-            vut[i] = g[0].vut[i];
+            pieces[i] = glass[0].pieces[i];
+            offsets[i] = glass[0].offsets[i];
         }
-        for (int i = 0; i < g[0].db - 1; i++) vutf[i] = g[0].vutf[i];
+        for (int i = 0; i < glass[0].db - 1; i++) frozen[i] = glass[0].frozen[i];
 
         blurIm = GameObject.Find("Canvas/blurImage").GetComponent<Image>();
         instrImg[0] = GameObject.Find("Canvas/instruction").GetComponent<Image>();
@@ -302,7 +302,7 @@ public class CameraControll : MonoBehaviour
                 changeTrack();
             }
         }
-        if (Events.isClickedUI) for (int i = 0; i < 5; i++) vti[i].enabled = false;
+        if (Events.isClickedUI) for (int i = 0; i < 5; i++) stickImg[i].enabled = false;
 
         if (action_e1)
         {
@@ -427,7 +427,7 @@ public class CameraControll : MonoBehaviour
                         {
                             for (int i = 0; i < 5; i++)
                                 instrImg[i].enabled = true;
-                            intsrCounter = 0;
+                            instrCounter = 0;
                             menuMode = 2;
                             
                             pressedInfo = false;
@@ -523,7 +523,7 @@ public class CameraControll : MonoBehaviour
 
     private void viewInstruct0()
     {
-        if(menuMode == 0 && intsrCounter < 3)
+        if(menuMode == 0 && instrCounter < 3)
         {
             if (phone && Input.touchCount == 1)
             {
@@ -534,23 +534,23 @@ public class CameraControll : MonoBehaviour
                     // fade are ignored.
                     if (menuA > 1f || menuA < 0)
                     {
-                        if (intsrCounter < 2) intsrCounter++;
+                        if (instrCounter < 2) instrCounter++;
                     }
-                    if (intsrCounter == 2) blurE = -1;
+                    if (instrCounter == 2) blurE = -1;
                 }
             }
-            if (intsrCounter == 0 && menuA < 1)
+            if (instrCounter == 0 && menuA < 1)
             {
                 menuA += 1.5f * Time.deltaTime;
                 instrImg[0].color = new Color(1f, 1f, 1f, menuA);
             }
-            if (intsrCounter == 1 && menuA > 0)
+            if (instrCounter == 1 && menuA > 0)
             {
                 menuA -= 1.5f * Time.deltaTime;
                 instrImg[0].color = new Color(1f, 1f, 1f, menuA);
                 instrImg[2].color = new Color(1f, 1f, 1f, 1f-menuA);
             }
-            if (intsrCounter == 2)
+            if (instrCounter == 2)
             {
                 if (menuA < 1)
                 {
@@ -562,7 +562,7 @@ public class CameraControll : MonoBehaviour
                     for (int i = 1; i < 3; i++)
                         instrImg[i].enabled = false;
                     menuA = 0f;
-                    intsrCounter = 3;
+                    instrCounter = 3;
                     menuMode = 1;
                    
                 }
@@ -584,7 +584,7 @@ public class CameraControll : MonoBehaviour
 
     private void viewInstruct()
     {
-        if (menuMode == 2 && intsrCounter < 4)
+        if (menuMode == 2 && instrCounter < 4)
         {
             if (phone && Input.touchCount == 1)
             {
@@ -595,23 +595,23 @@ public class CameraControll : MonoBehaviour
                     // has one more page.
                     if (menuA > 1f || menuA < 0)
                     {
-                        if (intsrCounter < 3) intsrCounter++;
+                        if (instrCounter < 3) instrCounter++;
                     }
-                    if (intsrCounter == 3) blurE = -1;
+                    if (instrCounter == 3) blurE = -1;
                 }
             }
-            if (intsrCounter == 0 && menuA < 1)
+            if (instrCounter == 0 && menuA < 1)
             {
                 menuA += 1.5f * Time.deltaTime;
                 instrImg[0].color = new Color(1f, 1f, 1f, menuA);
             }
-            if (intsrCounter == 1 && menuA > 0)
+            if (instrCounter == 1 && menuA > 0)
             {
                 menuA -= 1.5f * Time.deltaTime;
                 instrImg[0].color = new Color(1f, 1f, 1f, menuA);
                 instrImg[2].color = new Color(1f, 1f, 1f, 1f - menuA);
             }
-            if (intsrCounter == 2)
+            if (instrCounter == 2)
             {
                 if (menuA < 1)
                 {
@@ -622,7 +622,7 @@ public class CameraControll : MonoBehaviour
                 }
             }
             
-            if (intsrCounter == 3)
+            if (instrCounter == 3)
             {
                 if (menuA > 0)
                 {
@@ -635,7 +635,7 @@ public class CameraControll : MonoBehaviour
                     for (int i = 1; i < 5; i++)
                         instrImg[i].enabled = false;
                     menuA = 0f;
-                    intsrCounter = 4;
+                    instrCounter = 4;
                     menuMode = 1;
                     if (gearRot > 0)
                     {
@@ -789,20 +789,20 @@ public class CameraControll : MonoBehaviour
         if (Elevator.openAllDoor) transform.position = new Vector3(camBody.transform.position.x, camBody.transform.position.y + camDist2, camBody.transform.position.z);
         
         // get glass
-        if (uveg[2].transform.position.z < 3.98f)
+        if (pieces[2].transform.position.z < 3.98f)
         {
             for (int i = 1; i < vu_db; i++)
             {
-                if (!uveg[i].GetComponent<Rigidbody>().isKinematic)
+                if (!pieces[i].GetComponent<Rigidbody>().isKinematic)
                 {
-                    uveg[i].transform.Translate(vut[i] * u_speed);
-                    uveg[i].transform.Rotate(vut[i] * 25f);
+                    pieces[i].transform.Translate(offsets[i] * u_speed);
+                    pieces[i].transform.Rotate(offsets[i] * 25f);
                 }
             }
         } else
             for (int i = 1; i < vu_db; i++)
             {
-                uveg[i].GetComponent<Rigidbody>().isKinematic = true;
+                pieces[i].GetComponent<Rigidbody>().isKinematic = true;
             }
 
         // change track
@@ -842,8 +842,8 @@ public class CameraControll : MonoBehaviour
 
         float minDist = 0f;
         float minDistPly = 0.12f;
-        sdfp = 0.015f;
-        s2fp = distanceFromPlayer;
+        distStep = 0.015f;
+        nextDist = distanceFromPlayer;
         distanceFromPlayer = minDistPly;
         cam3rd_pt();
 
@@ -857,23 +857,23 @@ public class CameraControll : MonoBehaviour
             if (!hitInfo.collider.gameObject.name.Equals("figure_body"))
             {
                 curDist = Vector3.Distance(transform.position, hitInfo.point);
-                if (curDist < orDistPly - minDistPly && curDist > minDistPly) s2fp = curDist;
+                if (curDist < orDistPly - minDistPly && curDist > minDistPly) nextDist = curDist;
             }
         }
 
-        distanceFromPlayer = s2fp;
+        distanceFromPlayer = nextDist;
         cam3rd_pt();
 
         // Pulled-in distance grows back by 0.015 per fixed step (0.75 per second at 50 steps per
         // second). A step is taken back if a ray toward the figure then hits something else.
         if (distanceFromPlayer < orDistPly)
         {
-            distanceFromPlayer += sdfp;
+            distanceFromPlayer += distStep;
             cam3rd_pt();
 
             if (Physics.Raycast(transform.position, transform.forward, out hitInfo, 100f))
             {
-                if (!hitInfo.collider.gameObject.name.Equals("figure_body")) distanceFromPlayer -= sdfp;
+                if (!hitInfo.collider.gameObject.name.Equals("figure_body")) distanceFromPlayer -= distStep;
             }
             cam3rd_pt();
         }
@@ -1166,10 +1166,10 @@ public class CameraControll : MonoBehaviour
 
     private void touchControl()
     {
-        for (int i = 0; i < 5; i++) vti[i].enabled = false;
+        for (int i = 0; i < 5; i++) stickImg[i].enabled = false;
         // With no finger down, the body is re-snapped under the camera on the next move.
         if (Input.touchCount == 0) cBodyRe = true;
-        else if (camTrack == 1) vti[4].enabled = true;
+        else if (camTrack == 1) stickImg[4].enabled = true;
 
         if (Input.touchCount == 1)
         {
@@ -1209,12 +1209,12 @@ public class CameraControll : MonoBehaviour
 
                     move();
                    
-                    vti[1].transform.position = startP0;
-                    vti[0].transform.position = new Vector2(Input.GetTouch(0).position.x + offsetF, Input.GetTouch(0).position.y + offsetF);
+                    stickImg[1].transform.position = startP0;
+                    stickImg[0].transform.position = new Vector2(Input.GetTouch(0).position.x + offsetF, Input.GetTouch(0).position.y + offsetF);
                     if (isShowControl == 1 && !action_e)
                     {
-                        vti[0].enabled = true;
-                        vti[1].enabled = true;
+                        stickImg[0].enabled = true;
+                        stickImg[1].enabled = true;
                     }
                     
                 }
@@ -1225,12 +1225,12 @@ public class CameraControll : MonoBehaviour
 
                     rotate();
 
-                    vti[3].transform.position = startP0;
-                    vti[2].transform.position = new Vector2(Input.GetTouch(0).position.x - offsetF, Input.GetTouch(0).position.y + offsetF);
+                    stickImg[3].transform.position = startP0;
+                    stickImg[2].transform.position = new Vector2(Input.GetTouch(0).position.x - offsetF, Input.GetTouch(0).position.y + offsetF);
                     if (isShowControl == 1)
                     {
-                        vti[2].enabled = true;
-                        vti[3].enabled = true;
+                        stickImg[2].enabled = true;
+                        stickImg[3].enabled = true;
                     }
                 }
             }
@@ -1278,12 +1278,12 @@ public class CameraControll : MonoBehaviour
                     dirM = dir;
                     disM = dis;
                    
-                    vti[1].transform.position = startP0;
-                    vti[0].transform.position = new Vector2(touch[0].position.x + offsetF, touch[0].position.y + offsetF);
+                    stickImg[1].transform.position = startP0;
+                    stickImg[0].transform.position = new Vector2(touch[0].position.x + offsetF, touch[0].position.y + offsetF);
                     if (isShowControl == 1 && !action_e)
                     {
-                        vti[0].enabled = true;
-                        vti[1].enabled = true;
+                        stickImg[0].enabled = true;
+                        stickImg[1].enabled = true;
                     }
                 }
                 else
@@ -1291,12 +1291,12 @@ public class CameraControll : MonoBehaviour
                     dirR = dir;
                     disR = dis;
 
-                    vti[3].transform.position = startP0;
-                    vti[2].transform.position = new Vector2(touch[0].position.x - offsetF, touch[0].position.y + offsetF);
+                    stickImg[3].transform.position = startP0;
+                    stickImg[2].transform.position = new Vector2(touch[0].position.x - offsetF, touch[0].position.y + offsetF);
                     if (isShowControl == 1)
                     {
-                        vti[2].enabled = true;
-                        vti[3].enabled = true;
+                        stickImg[2].enabled = true;
+                        stickImg[3].enabled = true;
                     }
                 }
             }
@@ -1318,12 +1318,12 @@ public class CameraControll : MonoBehaviour
                     dirM = dir;
                     disM = dis;
                    
-                    vti[1].transform.position = startP1;
-                    vti[0].transform.position = new Vector2(touch[1].position.x + offsetF, touch[1].position.y + offsetF);
+                    stickImg[1].transform.position = startP1;
+                    stickImg[0].transform.position = new Vector2(touch[1].position.x + offsetF, touch[1].position.y + offsetF);
                     if (isShowControl == 1 && !action_e)
                     {
-                        vti[0].enabled = true;
-                        vti[1].enabled = true;
+                        stickImg[0].enabled = true;
+                        stickImg[1].enabled = true;
                     }
                 }
                 else
@@ -1331,12 +1331,12 @@ public class CameraControll : MonoBehaviour
                     dirR = dir;
                     disR = dis;
 
-                    vti[3].transform.position = startP1;
-                    vti[2].transform.position = new Vector2(touch[1].position.x - offsetF, touch[1].position.y + offsetF);
+                    stickImg[3].transform.position = startP1;
+                    stickImg[2].transform.position = new Vector2(touch[1].position.x - offsetF, touch[1].position.y + offsetF);
                     if (isShowControl == 1)
                     {
-                        vti[2].enabled = true;
-                        vti[3].enabled = true;
+                        stickImg[2].enabled = true;
+                        stickImg[3].enabled = true;
                     }
                 }
             }
@@ -1456,20 +1456,20 @@ public class CameraControll : MonoBehaviour
 
     
     /// <summary>
-    /// Copies break set u into the working arrays. ok0 = 1 tells action() a set was chosen and the
-    /// pieces should be laid out.
+    /// Copies break set u into the working arrays. setChosen = 1 tells action() a set was chosen
+    /// and the pieces should be laid out.
     /// </summary>
     private void setAction(int u)
     {
-        vu_db = g[u].v_u_t.Length;
+        vu_db = glass[u].pieces.Length;
         for (int i = 0; i < vu_db; i++)
         {
-            uveg[i] = g[u].v_u_t[i];
-            vut[i] = g[u].vut[i];
+            pieces[i] = glass[u].pieces[i];
+            offsets[i] = glass[u].offsets[i];
         }
         for (int i = 0; i < vu_db - 1; i++)
-            vutf[i] = g[u].vutf[i];
-        ok0 = 1;
+            frozen[i] = glass[u].frozen[i];
+        setChosen = 1;
     }
 
 
@@ -1482,10 +1482,10 @@ public class CameraControll : MonoBehaviour
         Ray ray = new Ray(Camera.main.transform.position, Camera.main.transform.forward);
         if (Physics.Raycast(ray, out hit, 100f))
         {
-            name = hit.collider.gameObject.name;
+            hitName = hit.collider.gameObject.name;
             // Only objects whose name contains "_u" count as glass. Any other hit still flashes
             // the action button but changes nothing.
-            if (name.Contains("_u"))
+            if (hitName.Contains("_u"))
             {
                 int rand = 0;
                 // Picks one of three clips, never the same clip twice in a row.
@@ -1504,10 +1504,10 @@ public class CameraControll : MonoBehaviour
                 hit.collider.gameObject.SetActive(false);
                 // For a name with "b", the name with trailing b's removed is looked up and hidden
                 // too. A partner already hidden is not found and stays as it is.
-                if (name.Contains("b"))
+                if (hitName.Contains("b"))
                 {
-                    name = name.TrimEnd('b');
-                    GameObject.Find(name)?.SetActive(false);
+                    hitName = hitName.TrimEnd('b');
+                    GameObject.Find(hitName)?.SetActive(false);
                 }
 
                 // Must run before the range checks below, because it sets name_id from the hit
@@ -1515,26 +1515,26 @@ public class CameraControll : MonoBehaviour
                 windowRot();
                 // Default piece speed; the door, "ajto" and "in1" branches lower it afterwards.
                 u_speed = 0.15f;
-                ok0 = 0;
+                setChosen = 0;
                     
 
                 // The id ranges and name letters pick the break set. Later checks replace earlier
                 // ones: a name containing "door" also contains "d", so it may first take set 4 or
                 // 5 and still ends on set 9.
                 if (name_id <=21 || (name_id >= 88 && name_id <= 113) || (name_id >= 218 && name_id <= 243)) {
-                    if (name.Length == 7)
+                    if (hitName.Length == 7)
                     {
                         setAction(0); vuf_db = 3;
                     }
-                    if (name.Contains("k"))
+                    if (hitName.Contains("k"))
                     {
                         setAction(3); vuf_db = 0;
                     }
-                    if (name.Contains("l"))
+                    if (hitName.Contains("l"))
                     {
                         setAction(6); vuf_db = 1;
                     }
-                    if (name.Contains("d"))
+                    if (hitName.Contains("d"))
                     {
                         setAction(4);
                         if (name_id >= 98 && name_id <= 103)
@@ -1547,19 +1547,19 @@ public class CameraControll : MonoBehaviour
 
                 if ((name_id >= 22 && name_id <= 87) || (name_id >= 114 && name_id <= 217) || (name_id >= 244 && name_id <= 347))
                 {
-                    if (name.Length == 7)
+                    if (hitName.Length == 7)
                     {
                         setAction(1); vuf_db = 5;
                     }
-                    if (name.Contains("k"))
+                    if (hitName.Contains("k"))
                     {
                         setAction(8); vuf_db = 0;
                     }
-                    if (name.Contains("l"))
+                    if (hitName.Contains("l"))
                     {
                         setAction(7); vuf_db = 1;
                     }
-                    if (name.Contains("d"))
+                    if (hitName.Contains("d"))
                     {
                         setAction(5);
                         if(name_id == 76 || name_id == 77)
@@ -1570,23 +1570,23 @@ public class CameraControll : MonoBehaviour
                     }
                 }
 
-                if (name.Contains("a"))
+                if (hitName.Contains("a"))
                 {
                     setAction(2); vuf_db = 4;
                 }
-                if (name.Contains("door"))
+                if (hitName.Contains("door"))
                 {
                     setAction(9); vuf_db = 2;
                     window_rot = 0; window_rot2 = 0;
                     u_speed = 0.05f;
                 }
-                if (name.Contains("ajto"))
+                if (hitName.Contains("ajto"))
                 {
                     setAction(10); vuf_db = 0;
                     window_rot = 0; window_rot2 = 0;
                     u_speed = 0.05f;
                 }
-                if (name.Contains("in1"))
+                if (hitName.Contains("in1"))
                 {
                     setAction(11); vuf_db = 3;
                     // Re-parses the name with a six-character prefix, replacing the name_id and
@@ -1595,22 +1595,22 @@ public class CameraControll : MonoBehaviour
                     u_speed = 0.04f;
                 }
                     
-                if (ok0 == 1)
+                if (setChosen == 1)
                 {
                     int i = 0;
                     for (i = 0; i < vu_db; i++)
-                        uveg[i].SetActive(true);
-                    uveg[0].transform.rotation = Quaternion.Euler(-90, 0, 0);
+                        pieces[i].SetActive(true);
+                    pieces[0].transform.rotation = Quaternion.Euler(-90, 0, 0);
                     // Each piece goes back to the anchor plus its stored offset with velocity
                     // cleared, so a piece flung by the previous break starts from rest.
                     for (i = 1; i < vu_db; i++)
                     {
-                        uveg[i].transform.position = uveg[0].transform.position + vut[i];
-                        uveg[i].transform.rotation = Quaternion.Euler(0, 0, window_rot2);
-                        uveg[i].GetComponent<Rigidbody>().velocity = Vector2.zero;
+                        pieces[i].transform.position = pieces[0].transform.position + offsets[i];
+                        pieces[i].transform.rotation = Quaternion.Euler(0, 0, window_rot2);
+                        pieces[i].GetComponent<Rigidbody>().velocity = Vector2.zero;
                     }
-                    uveg[0].transform.position = hit.collider.gameObject.transform.position;
-                    uveg[0].transform.rotation = Quaternion.Euler(-90, window_rot, 0);
+                    pieces[0].transform.position = hit.collider.gameObject.transform.position;
+                    pieces[0].transform.rotation = Quaternion.Euler(-90, window_rot, 0);
 
                     int j = 0, k = -1;
                     if(vuf_db > 0)
@@ -1630,20 +1630,20 @@ public class CameraControll : MonoBehaviour
                     
                     // Holds at most j+1 entries, and j+1 is at most vuf_db, which must not exceed
                     // vu_db-1.
-                    int[] us = new int[vu_db - 1];
-                    for (int f = 0; f < vu_db - 1; f++) us[f] = -1;
-                    // Keeps drawing random pieces until j+1 distinct ones flagged in vutf are
+                    int[] kept = new int[vu_db - 1];
+                    for (int f = 0; f < vu_db - 1; f++) kept[f] = -1;
+                    // Keeps drawing random pieces until j+1 distinct ones flagged as frozen are
                     // kept. The chosen set must hold at least j+1 flagged pieces (up to vuf_db),
                     // or this loop never ends.
                     while (k < j)
                     {
-                        int u_r = rnd.Next(1, vu_db);
-                        if (vutf[u_r - 1])
+                        int piece = rnd.Next(1, vu_db);
+                        if (frozen[piece - 1])
                         {
                             int fl = 0;
                             for (int p = 0; p < k + 1; p++)
                             {
-                                if (us[p] == u_r)
+                                if (kept[p] == piece)
                                 {
                                     fl = 1;
                                 }
@@ -1651,15 +1651,15 @@ public class CameraControll : MonoBehaviour
                             if (fl == 0)
                             {
                                 k++;
-                                us[k] = u_r;
+                                kept[k] = piece;
 
                                 // The kept piece is replaced by a kinematic clone scaled by the
                                 // anchor's x scale, and the original is hidden so it does not move
                                 // with the others.
-                                GameObject gm = Instantiate(uveg[u_r], uveg[u_r].transform.position, uveg[u_r].transform.rotation);
+                                GameObject gm = Instantiate(pieces[piece], pieces[piece].transform.position, pieces[piece].transform.rotation);
                                 gm.GetComponent<Rigidbody>().isKinematic = true;
-                                gm.transform.localScale = uveg[u_r].transform.localScale * uveg[0].transform.localScale.x;
-                                uveg[u_r].SetActive(false);
+                                gm.transform.localScale = pieces[piece].transform.localScale * pieces[0].transform.localScale.x;
+                                pieces[piece].SetActive(false);
                             }
                         }
                     }
@@ -1670,13 +1670,13 @@ public class CameraControll : MonoBehaviour
                         int fl = 0;
                         for (int j2 = 0; j2 < k + 1; j2++)
                         {
-                            if (us[j2] == p)
+                            if (kept[j2] == p)
                             {
                                 fl = 1;
                             }
                         }
                         if (fl == 0)
-                            uveg[p].GetComponent<Rigidbody>().isKinematic = false;
+                            pieces[p].GetComponent<Rigidbody>().isKinematic = false;
                     }
                 }
                     
@@ -1688,7 +1688,7 @@ public class CameraControll : MonoBehaviour
         // Drops the first `size` characters and trailing a/l/k/d/b letters, then parses the rest.
         // With size 4, a seven-character name whose last three characters are "42k" gives 42. A
         // failed parse leaves name_id at 0.
-        string name1 = name.Remove(0, size);
+        string name1 = hitName.Remove(0, size);
         name1 = name1.TrimEnd(name_mode);
         int.TryParse(name1, out name_id);
     }
@@ -1755,13 +1755,13 @@ public class CameraControll : MonoBehaviour
     private int sep = 1;
     private float blurSizeS = 4f;
     private Image[] instrImg = new Image[5];
-    private GameObject[] uveg = new GameObject[12];
-    private Vector3[] vut = new Vector3[12];
-    private bool[] vutf = new bool[11];
+    private GameObject[] pieces = new GameObject[12];
+    private Vector3[] offsets = new Vector3[12];
+    private bool[] frozen = new bool[11];
     /// <summary>
     /// Sized for the largest set (12 objects, 11 pieces); loadGlass must not be given more.
     /// </summary>
-    private Glass[] g = new Glass[12];
+    private Glass[] glass = new Glass[12];
     private float[] angle_out = new float[] { 1.43f, 4.44f, 7.425f, 10.43f, 13.42f, 17.4f, 17.45f, 20.4f, 23.44f, 26.4f, 29.38f, 32.4f, 35.4f };
     private float[] angle_out2 = new float[] { 1.58f, 4.57f, 7.56f, 10.58f, 13.53f, 16.62f, 16.61f, 19.58f, 22.56f, 25.6f, 28.54f, 31.58f, 34.56f };
     private float[] angle_in = new float[] { -2.73f, -6.45f, -9.45f, -12.75f };
@@ -1795,43 +1795,43 @@ public class CameraControll : MonoBehaviour
     /// </summary>
     private void loadGlass(int line, int u_db)
     {
-        g[line] = new Glass(u_db);
-        g[line].v_u_t[0] = GameObject.Find("vaz_u_t" + line + "s");
-        g[line].vut[0] = g[line].v_u_t[0].transform.position;
-        for (int i = 1; i < g[line].db; i++) {
+        glass[line] = new Glass(u_db);
+        glass[line].pieces[0] = GameObject.Find("vaz_u_t" + line + "s");
+        glass[line].offsets[0] = glass[line].pieces[0].transform.position;
+        for (int i = 1; i < glass[line].db; i++) {
             // Piece names carry a two-digit index. Up to slot 10 the index gets "_00", and from
-            // slot 11 spectate uses "_0", so slot 11 looks for "v_u_t2_010" in set 2.
-            if (i >= 11) spectate(line, i);
+            // slot 11 loadTwoDigitPiece uses "_0", so slot 11 looks for "v_u_t2_010" in set 2.
+            if (i >= 11) loadTwoDigitPiece(line, i);
             else {
-                g[line].v_u_t[i] = GameObject.Find("v_u_t" + line + "_00" + (i - 1));
-                g[line].vutf[i - 1] = false;
-                if (g[line].v_u_t[i] == null)
+                glass[line].pieces[i] = GameObject.Find("v_u_t" + line + "_00" + (i - 1));
+                glass[line].frozen[i - 1] = false;
+                if (glass[line].pieces[i] == null)
                 {
-                    g[line].v_u_t[i] = GameObject.Find("v_u_t" + line + "_00" + (i - 1)+"f");
-                    // A piece found only under the "f" suffix starts kinematic and is flagged in
-                    // vutf. Only such pieces can be kept frozen when glass breaks.
-                    g[line].v_u_t[i].GetComponent<Rigidbody>().isKinematic = true;
-                    g[line].vutf[i - 1] = true;
+                    glass[line].pieces[i] = GameObject.Find("v_u_t" + line + "_00" + (i - 1)+"f");
+                    // A piece found only under the "f" suffix starts kinematic and is flagged as
+                    // frozen. Only such pieces can be kept frozen when glass breaks.
+                    glass[line].pieces[i].GetComponent<Rigidbody>().isKinematic = true;
+                    glass[line].frozen[i - 1] = true;
                 }
             }
             // Offsets are stored relative to the anchor so a set can be replayed at any hit
             // position.
-            g[line].vut[i] = g[line].v_u_t[i].transform.position - g[line].vut[0];
+            glass[line].offsets[i] = glass[line].pieces[i].transform.position - glass[line].offsets[0];
             
         }
-       for (int i = 0; i < g[line].db; i++)
-            g[line].v_u_t[i].SetActive(false);
+       for (int i = 0; i < glass[line].db; i++)
+            glass[line].pieces[i].SetActive(false);
     }
 
-    private void spectate(int line, int i1)
+    private void loadTwoDigitPiece(int line, int i1)
     {
-        g[line].v_u_t[i1] = GameObject.Find("v_u_t" + line + "_0" + (i1 - 1));
-        g[line].vutf[i1 - 1] = false;
-        if (g[line].v_u_t[i1] == null)
+        glass[line].pieces[i1] = GameObject.Find("v_u_t" + line + "_0" + (i1 - 1));
+        glass[line].frozen[i1 - 1] = false;
+        if (glass[line].pieces[i1] == null)
         {
-            g[line].v_u_t[i1] = GameObject.Find("v_u_t" + line + "_0" + (i1 - 1) + "f");
-            g[line].v_u_t[i1].GetComponent<Rigidbody>().isKinematic = true;
-            g[line].vutf[i1 - 1] = true;
+            glass[line].pieces[i1] = GameObject.Find("v_u_t" + line + "_0" + (i1 - 1) + "f");
+            glass[line].pieces[i1].GetComponent<Rigidbody>().isKinematic = true;
+            glass[line].frozen[i1 - 1] = true;
         }
 
     }
