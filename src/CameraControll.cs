@@ -65,7 +65,7 @@ public class CameraControll : MonoBehaviour
     private float blurSize = 0f;
 
     private float deltaTime = 0.0f;
-    private float fpstart=0;
+    private float loadingTime=0;
 
     private float sensitivityX = 15F;
     private float sensitivityY = 15F;
@@ -245,9 +245,9 @@ public class CameraControll : MonoBehaviour
         else
         {
             // The loading screen stays for 2 seconds before a tap is accepted.
-            if (fpstart < 2)
+            if (loadingTime < 2)
             {
-                fpstart += Time.deltaTime;
+                loadingTime += Time.deltaTime;
             } else
             {
                 loading_text.enabled = false;
@@ -780,7 +780,7 @@ public class CameraControll : MonoBehaviour
         // controlling
         if (phone)
         {
-            if (fpstart > 2 && menuE == -1 && !Events.isClickedUI && menuMode == 1 && gameready) touchControl();
+            if (loadingTime > 2 && menuE == -1 && !Events.isClickedUI && menuMode == 1 && gameready) touchControl();
         }
         else
             mouseControl();

@@ -12,7 +12,7 @@ public class Elevator : MonoBehaviour
     private bool doorOff = false;
     private bool doorOn = false;
 
-    private float fpsTime;
+    private float holdTime;
 
     private float liftZ;
     private float liftX;
@@ -25,7 +25,7 @@ public class Elevator : MonoBehaviour
     Button lift_select_button;
 
     public static Canvas numPad;
-    private float fpsnum = 0.0f;
+    private float numPadTime = 0.0f;
 
     /// <summary>
     /// Index 0 holds the car's door leaves. Indices 1 to 3 hold the floor doors, found as
@@ -59,7 +59,7 @@ public class Elevator : MonoBehaviour
     private static int[] door_code0 = new int[] { 9, 6, 1, 8 };
     private static int[] door_code1 = new int[] { 5, 3, 4, 7 };
     private static int[] door_code2 = new int[] { 2, 1, 3, 5 };
-    private static bool fps_numE = false;
+    private static bool numPadHiding = false;
 
     public static bool openAllDoor = false;
 
@@ -253,7 +253,7 @@ public class Elevator : MonoBehaviour
         else
         {
             // Resets the hold timer so the next opening waits the full 2 s again.
-            fpsTime = 0.0f;
+            holdTime = 0.0f;
             doorOff = false;
             doorClosed = true;
         }
@@ -314,9 +314,9 @@ public class Elevator : MonoBehaviour
                 // they close at once.
                 if (door_pos >= 0.2f && !in_lift)
                 {
-                    if (fpsTime < 2.0f)
+                    if (holdTime < 2.0f)
                     {
-                        fpsTime += Time.deltaTime;
+                        holdTime += Time.deltaTime;
                     }
                     else {
                         k = 1;
@@ -409,14 +409,14 @@ public class Elevator : MonoBehaviour
             }
 
             // After a correct code, the keypad stays visible for 1 s and then hides.
-            if (fps_numE) {
-                if (fpsnum < 1.0f)
+            if (numPadHiding) {
+                if (numPadTime < 1.0f)
                 {
-                    fpsnum += Time.deltaTime;
+                    numPadTime += Time.deltaTime;
                 }
                 else {
                     numPad.enabled = false;
-                    fps_numE = false;
+                    numPadHiding = false;
                 }   
             }
         }
@@ -676,7 +676,7 @@ public class Elevator : MonoBehaviour
                     numButton[door_code[i] - 1].color = new Color(0.0f, 1.0f, 0.0f, 1.0f);
                 }
 
-                fps_numE = true;
+                numPadHiding = true;
             }
             else {
                 for (int i = 0; i < 4; i++)
@@ -751,7 +751,7 @@ public class Elevator : MonoBehaviour
 
                 doorOff = true;
                 doorOn = false;
-                fpsTime = 0.0f;
+                holdTime = 0.0f;
             }
         }
     }

@@ -12,7 +12,7 @@ public class Trigger3 : MonoBehaviour {
     private Image img;
     private bool triggerON = false;
     private float greenA = 0;
-    private float fpsStart = 0;
+    private float holdTime = 0;
     public static int greenAc = 0;
 
     private Vector3 letterPos;
@@ -90,11 +90,11 @@ public class Trigger3 : MonoBehaviour {
 
                 if (greenAc == 1)
                 {
-                    // fpsStart is never reset, so the 10 second hold only happens on the first run
+                    // holdTime is never reset, so the 10 second hold only happens on the first run
                     // of this component.
-                    if (fpsStart < 10)
+                    if (holdTime < 10)
                     {
-                        fpsStart += 1f * Time.deltaTime;
+                        holdTime += Time.deltaTime;
                     }
                     else
                     {
