@@ -231,9 +231,6 @@ public class CameraControll : MonoBehaviour
         // Smooths frame time, 10% toward the newest sample each frame. A steady 60 fps settles
         // near 0.0167 s.
         deltaTime += (Time.unscaledDeltaTime - deltaTime) * 0.1f;
-        float msec = deltaTime * 1000.0f;
-        float fps = 1.0f / deltaTime;
-        string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
 
         
         
@@ -831,16 +828,13 @@ public class CameraControll : MonoBehaviour
     // 3rd person camera
     private void camera3rd()
     {
-        Quaternion figure_rot = target.transform.rotation;
-        theta = figure_rot.y + angleAroundPlayer;
+        theta = target.transform.rotation.y + angleAroundPlayer;
         cam3rd_pt();
         yaw = theta;
 
-        Quaternion rotation = Quaternion.Euler(pitch, yaw, 0);
-        transform.rotation = rotation;
+        transform.rotation = Quaternion.Euler(pitch, yaw, 0);
 
 
-        float minDist = 0f;
         float minDistPly = 0.12f;
         distStep = 0.015f;
         nextDist = distanceFromPlayer;
@@ -1400,7 +1394,7 @@ public class CameraControll : MonoBehaviour
             rotX += dirR.y * speedR * disR * Time.deltaTime;
         }
         // Wraps yaw into 0..360: 365 becomes 5 and -3 becomes 357.
-        if (rotY > 360 || rotY < 0) rotY -= Mathf.Abs(rotY) / rotY * 360;
+        if (rotY > rangeY || rotY < 0) rotY -= Mathf.Abs(rotY) / rotY * rangeY;
         if (camTrack == 1)
         {
             transform.localEulerAngles = new Vector3(rotX, rotY, 0);
@@ -1422,7 +1416,7 @@ public class CameraControll : MonoBehaviour
         {
             // The body takes the camera's spot, and the camera then sits camDist2 (0.52) above it.
             // changetrack lets FixedUpdate keep it there while the body settles.
-            camBody.transform.position = new Vector3(Camera.main.transform.position.x, Camera.main.transform.position.y, Camera.main.transform.position.z);
+            camBody.transform.position = Camera.main.transform.position;
             Camera.main.transform.position = new Vector3(camBody.transform.position.x, camBody.transform.position.y + camDist2, camBody.transform.position.z);
             changetrack = true;
             speedM = 1.6f;
@@ -1607,7 +1601,7 @@ public class CameraControll : MonoBehaviour
                     {
                         pieces[i].transform.position = pieces[0].transform.position + offsets[i];
                         pieces[i].transform.rotation = Quaternion.Euler(0, 0, window_rot2);
-                        pieces[i].GetComponent<Rigidbody>().velocity = Vector2.zero;
+                        pieces[i].GetComponent<Rigidbody>().velocity = Vector3.zero;
                     }
                     pieces[0].transform.position = hit.collider.gameObject.transform.position;
                     pieces[0].transform.rotation = Quaternion.Euler(-90, window_rot, 0);

@@ -758,16 +758,14 @@ public class Elevator : MonoBehaviour
 
     private float abs2(double sz)
     {
-        return ((float)(System.Math.Abs(sz) / sz));
+        return (float)(System.Math.Abs(sz) / sz);
     }
 
     /// <summary>
     /// Camera height bands give level 0 below 2.19, 1 below 3.7, and 2 otherwise.
     /// </summary>
     public void levels() {
-        Vector3 elevator_pos = Camera.main.transform.position;
-
-        if (elevator_pos.y < 2.19f)
+        if (Camera.main.transform.position.y < 2.19f)
         {
             level = 0;
         }
@@ -787,9 +785,7 @@ public class Elevator : MonoBehaviour
     /// </summary>
     private void levels2() {
         if (liftDirC == 1.0f) {
-            Vector3 elevator_pos = Camera.main.transform.position;
-
-            if (elevator_pos.y < 2.20f)
+            if (Camera.main.transform.position.y < 2.20f)
             {
                 level = 0;
             }
@@ -803,9 +799,7 @@ public class Elevator : MonoBehaviour
             }
         }
         else {
-            Vector3 elevator_pos = Camera.main.transform.position;
-
-            if (elevator_pos.y < 0.7f)
+            if (Camera.main.transform.position.y < 0.7f)
             {
                 level = 0;
             }

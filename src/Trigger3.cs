@@ -56,7 +56,7 @@ public class Trigger3 : MonoBehaviour {
                 // down at its start height.
                 if (rot < 180)
                 {
-                    letter.transform.position = new Vector3(letterPos.x, letterPos.y + (Mathf.Sin((Mathf.PI/180) * rot) * 0.3f), letterPos.z);
+                    letter.transform.position = new Vector3(letterPos.x, letterPos.y + (Mathf.Sin(Mathf.Deg2Rad * rot) * 0.3f), letterPos.z);
                 }
 
                 // The shrink step is a fixed 0.1 per frame with no deltaTime, so 20 frames take
@@ -135,7 +135,7 @@ public class Trigger3 : MonoBehaviour {
                 mov2 = 0;
             }
 
-            arrow.transform.position = new Vector3(arrowPos.x, arrowPos.y + (Mathf.Sin((Mathf.PI / 180) * mov2) * 0.5f), arrowPos.z);
+            arrow.transform.position = new Vector3(arrowPos.x, arrowPos.y + (Mathf.Sin(Mathf.Deg2Rad * mov2) * 0.5f), arrowPos.z);
         }
     }
 

@@ -57,14 +57,7 @@ public class figure_control : MonoBehaviour
     /// True while any of W, A, S or D is held.
     /// </summary>
     public static bool inWASD() {
-        bool move = false;
-
-        if (Input.GetKey(KeyCode.W) || Input.GetKey(KeyCode.S) || Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.D))
-        {
-            move = true;
-        }
-
-        return move;
+        return Input.GetKey(KeyCode.W) || Input.GetKey(KeyCode.S) || Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.D);
     }
 
 }

@@ -48,23 +48,19 @@ public class figure_head : MonoBehaviour
 
             transform.position = figure_body.transform.position + offset;
 
-            curR = CameraControll.angleAroundPlayer;
-            curR = conv3(curR);
+            curR = conv3(CameraControll.angleAroundPlayer);
 
             // The head's yaw follows the camera's orbit angle. The -90 on x matches the model's
             // orientation used elsewhere.
-            Quaternion rot = Quaternion.Euler(-90.0f, curR, 0.0f);
-            transform.rotation = rot;
+            transform.rotation = Quaternion.Euler(-90.0f, curR, 0.0f);
         }
     }
 
     private float conv3(float num) {
         if (num < 0.0f) {
-            num = conv3(num + 360.0f);
-            return num;
+            return conv3(num + 360.0f);
         } else if(num > 360.0f) {
-            num = conv3(num - 360.0f);
-            return num;
+            return conv3(num - 360.0f);
         } else {
             return num;
         }

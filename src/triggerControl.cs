@@ -28,7 +28,7 @@ public class triggerControl : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        vec = new Vector3(0, 0, 0);
+        vec = Vector3.zero;
 
         ajtoL_v = ajtoL.transform.position;
         ajtoL1_v = ajtoL1.transform.position;
@@ -153,7 +153,7 @@ public class triggerControl : MonoBehaviour {
 
                 dExit = false;
 
-                vec = new Vector3(0, 0, 0);
+                vec = Vector3.zero;
             }
         }
     }
