@@ -14,9 +14,9 @@ public class Elevator : MonoBehaviour
 
     private float holdTime;
 
-    private float liftZ;
-    private float liftX;
-    private float liftX2;
+    private float liftY;
+    private float door0Z;
+    private float door1Z;
 
     private bool liftCall = false;
     private float liftCallPs = 0.0f;
@@ -64,8 +64,8 @@ public class Elevator : MonoBehaviour
     public static bool openAllDoor = false;
 
     private float door_posAll = 0.0f;
-    private float liftXAll;
-    private float liftX2All;
+    private float door0ZAll;
+    private float door1ZAll;
     private bool in_lift2 = false;
 
     private Image[] liftInd = new Image[2];
@@ -76,8 +76,8 @@ public class Elevator : MonoBehaviour
     private int liftComingCount = 0;
 
     public static GameObject sticker;
-    private string[] menuEnum = new string[] { "menu_backg", "info", "player", "quit", "back", "smash", "creator", "creator1", "show0", "show1" };
-    private string[] menuEnum1 = new string[] { "menu_backg1","backg1", "backg2", "backg3", "backg1p", "backg2p", "backg3p", "option0", "option1", "option2", "option3", "backg1l", "backg2l", "backg3l", "active" };
+    private string[] menuNames = new string[] { "menu_backg", "info", "player", "quit", "back", "smash", "creator", "creator1", "show0", "show1" };
+    private string[] selectNames = new string[] { "menu_backg1","backg1", "backg2", "backg3", "backg1p", "backg2p", "backg3p", "option0", "option1", "option2", "option3", "backg1l", "backg2l", "backg3l", "active" };
     public static Image[] menuElement = new Image[10];
     public static Image[] menuCounter = new Image[5];
     public static Image[] menuSelect = new Image[15];
@@ -98,15 +98,15 @@ public class Elevator : MonoBehaviour
         }
 
         lift = GameObject.Find("lift");
-        liftZ = lift.transform.position.y;
+        liftY = lift.transform.position.y;
 
-        // liftX and liftX2 are the car leaves' z positions. The second leaf moves at twice the
-        // speed, so a full opening of door_pos 0 to 0.2 shifts the leaves by 0.2 and 0.4.
-        liftX = door0[0].transform.position.z;
-        liftX2 = door1[0].transform.position.z;
+        // The second leaf moves at twice the speed, so a full opening of door_pos 0 to 0.2 shifts
+        // the leaves by 0.2 and 0.4.
+        door0Z = door0[0].transform.position.z;
+        door1Z = door1[0].transform.position.z;
 
-        liftXAll = liftX;
-        liftX2All = liftX2;      
+        door0ZAll = door0Z;
+        door1ZAll = door1Z;      
 
         for (int i = 0; i < 3; i++) {
             liftCallImage[i] = GameObject.Find("Canvas/liftCall" + i).GetComponent<Image>();
@@ -129,7 +129,7 @@ public class Elevator : MonoBehaviour
         }
 
         for (int i = 0; i < 10; i++) {
-            menuElement[i] = GameObject.Find("Canvas/" + menuEnum[i]).GetComponent<Image>();
+            menuElement[i] = GameObject.Find("Canvas/" + menuNames[i]).GetComponent<Image>();
             menuElement[i].enabled = false;
         }
 
@@ -146,7 +146,7 @@ public class Elevator : MonoBehaviour
         doorHintImg.enabled = false;
 
         for(int i = 0; i < 15; i++) {
-            menuSelect[i] = GameObject.Find("Canvas/" + menuEnum1[i]).GetComponent<Image>();
+            menuSelect[i] = GameObject.Find("Canvas/" + selectNames[i]).GetComponent<Image>();
         }
         for (int i = 0; i < 15; i++) {
             menuSelect[i].enabled = false;
@@ -157,14 +157,14 @@ public class Elevator : MonoBehaviour
     }
 
     void AllDoorTranslate() {
-        door0[1].transform.position = new Vector3(doorP[1].x, doorP[1].y, liftXAll);
-        door1[1].transform.position = new Vector3(doorP[1].x, doorP[1].y, liftX2All);
+        door0[1].transform.position = new Vector3(doorP[1].x, doorP[1].y, door0ZAll);
+        door1[1].transform.position = new Vector3(doorP[1].x, doorP[1].y, door1ZAll);
 
-        door0[2].transform.position = new Vector3(doorP[2].x, doorP[2].y, liftXAll);
-        door1[2].transform.position = new Vector3(doorP[2].x, doorP[2].y, liftX2All);
+        door0[2].transform.position = new Vector3(doorP[2].x, doorP[2].y, door0ZAll);
+        door1[2].transform.position = new Vector3(doorP[2].x, doorP[2].y, door1ZAll);
 
-        door0[3].transform.position = new Vector3(doorP[3].x, doorP[3].y, liftXAll);
-        door1[3].transform.position = new Vector3(doorP[3].x, doorP[3].y, liftX2All);
+        door0[3].transform.position = new Vector3(doorP[3].x, doorP[3].y, door0ZAll);
+        door1[3].transform.position = new Vector3(doorP[3].x, doorP[3].y, door1ZAll);
     }
 
     /// <summary>
@@ -176,8 +176,8 @@ public class Elevator : MonoBehaviour
             if (door_posAll < 0.2f) {
                 door_posAll += speed * Time.deltaTime;
 
-                liftXAll -= speed * Time.deltaTime;
-                liftX2All -= (2 * speed) * Time.deltaTime;
+                door0ZAll -= speed * Time.deltaTime;
+                door1ZAll -= (2 * speed) * Time.deltaTime;
 
                 AllDoorTranslate();
             }
@@ -188,8 +188,8 @@ public class Elevator : MonoBehaviour
             {
                 door_posAll -= speed * Time.deltaTime;
 
-                liftXAll += speed * Time.deltaTime;
-                liftX2All += (2 * speed) * Time.deltaTime;
+                door0ZAll += speed * Time.deltaTime;
+                door1ZAll += (2 * speed) * Time.deltaTime;
 
                 AllDoorTranslate();
             }
@@ -197,26 +197,26 @@ public class Elevator : MonoBehaviour
     }
 
     void DoorTranslate() {
-        door0[0].transform.position = new Vector3(door0[0].transform.position.x, door0[0].transform.position.y, liftX);
-        door1[0].transform.position = new Vector3(door1[0].transform.position.x, door1[0].transform.position.y, liftX2);
+        door0[0].transform.position = new Vector3(door0[0].transform.position.x, door0[0].transform.position.y, door0Z);
+        door1[0].transform.position = new Vector3(door1[0].transform.position.x, door1[0].transform.position.y, door1Z);
 
         // Only the doors on the current level follow the car leaves, so the other floors stay
         // shut.
         if (!openAllDoor) {
             if (level == 0)
             {
-                door0[1].transform.position = new Vector3(doorP[1].x, doorP[1].y, liftX);
-                door1[1].transform.position = new Vector3(doorP[1].x, doorP[1].y, liftX2);
+                door0[1].transform.position = new Vector3(doorP[1].x, doorP[1].y, door0Z);
+                door1[1].transform.position = new Vector3(doorP[1].x, doorP[1].y, door1Z);
             }
             else if (level == 1)
             {
-                door0[2].transform.position = new Vector3(doorP[2].x, doorP[2].y, liftX);
-                door1[2].transform.position = new Vector3(doorP[2].x, doorP[2].y, liftX2);
+                door0[2].transform.position = new Vector3(doorP[2].x, doorP[2].y, door0Z);
+                door1[2].transform.position = new Vector3(doorP[2].x, doorP[2].y, door1Z);
             }
             else
             {
-                door0[3].transform.position = new Vector3(doorP[3].x, doorP[3].y, liftX);
-                door1[3].transform.position = new Vector3(doorP[3].x, doorP[3].y, liftX2);
+                door0[3].transform.position = new Vector3(doorP[3].x, doorP[3].y, door0Z);
+                door1[3].transform.position = new Vector3(doorP[3].x, doorP[3].y, door1Z);
             }
         }
     }
@@ -229,8 +229,8 @@ public class Elevator : MonoBehaviour
             doorClosed = false;
             door_pos += speed * Time.deltaTime;
 
-            liftX -= speed * Time.deltaTime;
-            liftX2 -= (2 * speed) * Time.deltaTime;
+            door0Z -= speed * Time.deltaTime;
+            door1Z -= (2 * speed) * Time.deltaTime;
 
             DoorTranslate();
         }
@@ -245,8 +245,8 @@ public class Elevator : MonoBehaviour
         {
             door_pos -= speed * Time.deltaTime;
 
-            liftX += speed * Time.deltaTime;
-            liftX2 += (2 * speed) * Time.deltaTime;
+            door0Z += speed * Time.deltaTime;
+            door1Z += (2 * speed) * Time.deltaTime;
 
             DoorTranslate();
         }
@@ -266,20 +266,20 @@ public class Elevator : MonoBehaviour
 
         if (level != newLevel)
         {
-            liftZ += 0.5f * Time.deltaTime * liftDirC;
+            liftY += 0.5f * Time.deltaTime * liftDirC;
 
-            if (liftZ < -0.1f) {
-                liftZ -= 0.5f * Time.deltaTime * liftDirC;
+            if (liftY < -0.1f) {
+                liftY -= 0.5f * Time.deltaTime * liftDirC;
             }
 
-            if (liftZ > 3.1f) {
-                liftZ -= 0.5f * Time.deltaTime * liftDirC;
+            if (liftY > 3.1f) {
+                liftY -= 0.5f * Time.deltaTime * liftDirC;
             }
 
-            // The camera rides 0.7 above the car floor. The other checks compare liftZ with camera
+            // The camera rides 0.7 above the car floor. The other checks compare liftY with camera
             // y - 0.7 on that basis.
-            Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, liftZ + 0.7f, Camera.main.transform.position.z);
-            lift.transform.position = new Vector3(lift.transform.position.x, liftZ, lift.transform.position.z);
+            Camera.main.transform.position = new Vector3(Camera.main.transform.position.x, liftY + 0.7f, Camera.main.transform.position.z);
+            lift.transform.position = new Vector3(lift.transform.position.x, liftY, lift.transform.position.z);
         }
         else
         {
@@ -364,12 +364,12 @@ public class Elevator : MonoBehaviour
                     }
                 }
 
-                liftZ += 0.6f * Time.deltaTime * liftDir;
+                liftY += 0.6f * Time.deltaTime * liftDir;
 
                 bool reache = false;
 
                 if (in_lift2) {
-                    if (liftZ > Camera.main.transform.position.y - 0.7f)
+                    if (liftY > Camera.main.transform.position.y - 0.7f)
                     {
                         reache = true;
                     }
@@ -377,8 +377,8 @@ public class Elevator : MonoBehaviour
 
                 // The called car stops at 3.75, or on reaching the player's floor when in_lift2 is
                 // set.
-                if (liftZ < 3.75f && (!reache)) {
-                    lift.transform.position = new Vector3(lift.transform.position.x, liftZ, lift.transform.position.z);
+                if (liftY < 3.75f && (!reache)) {
+                    lift.transform.position = new Vector3(lift.transform.position.x, liftY, lift.transform.position.z);
                 }
                 else
                 {
@@ -387,7 +387,7 @@ public class Elevator : MonoBehaviour
 
                 // Arriving at the caller's height from either direction opens the doors on that
                 // floor.
-                if (liftDir == -1.0f && liftZ < Camera.main.transform.position.y - 0.7f || liftDir == 1.0f && liftZ > Camera.main.transform.position.y - 0.7f)
+                if (liftDir == -1.0f && liftY < Camera.main.transform.position.y - 0.7f || liftDir == 1.0f && liftY > Camera.main.transform.position.y - 0.7f)
                 {
                     liftCall = false;
                     levels();
@@ -706,7 +706,7 @@ public class Elevator : MonoBehaviour
             
             if (!in_lift)
             {
-                if (liftZ >= Camera.main.transform.position.y - 0.7f)
+                if (liftY >= Camera.main.transform.position.y - 0.7f)
                 {
                     liftDir = -1.0f;
                 }
