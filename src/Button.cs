@@ -97,7 +97,7 @@ public class Button : MonoBehaviour {
 			CameraControll.changeTrack ();
 		CameraControll.selectedOpt = 0;
 		Elevator.sticker.SetActive (false);
-		CameraControll.choosed = true;
+		CameraControll.chosen = true;
 		CameraControll.selectMenu = -1;
 	}
 	public void pressOption1 () {

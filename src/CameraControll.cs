@@ -56,7 +56,7 @@ public class CameraControll : MonoBehaviour
     public static int blurE = -1;
 
     public static Rigidbody camBody;
-    public static bool changetrack = false;
+    public static bool trackChanging = false;
     private Vector3 camBodyV;
 
     private Vector3 mov;
@@ -132,7 +132,7 @@ public class CameraControll : MonoBehaviour
     public static bool[] characterPurchased = new bool[3];
     
     private int started;
-    public static bool choosed=false;
+    public static bool chosen=false;
     public static GameObject edgeBorder;
 
     private void Awake()
@@ -237,7 +237,7 @@ public class CameraControll : MonoBehaviour
         // loading menu
         if (gameready)
         {
-            if (menuE == -1 && !Events.isClickedUI && menuMode == 1 && phone) touchControl2();
+            if (menuE == -1 && !Events.isPointerOverUI && menuMode == 1 && phone) touchControl2();
         }
         else
         {
@@ -299,7 +299,7 @@ public class CameraControll : MonoBehaviour
                 changeTrack();
             }
         }
-        if (Events.isClickedUI) for (int i = 0; i < 5; i++) stickImg[i].enabled = false;
+        if (Events.isPointerOverUI) for (int i = 0; i < 5; i++) stickImg[i].enabled = false;
 
         if (action_e1)
         {
@@ -456,7 +456,7 @@ public class CameraControll : MonoBehaviour
                                 }
                             }
                             Elevator.menuElement[4].enabled = true;
-                            choosed = false;
+                            chosen = false;
                             gear.raycastTarget = false;
                         }
                     }
@@ -491,7 +491,7 @@ public class CameraControll : MonoBehaviour
                         Elevator.menuSelect[i].enabled = false;
                     // Closing without a choice reopens the main menu; after a choice it returns
                     // straight to play.
-                    if (!choosed) setMenu();
+                    if (!chosen) setMenu();
                     else
                     {
                         menuA = 0f;
@@ -676,7 +676,7 @@ public class CameraControll : MonoBehaviour
         selectedOpt = optt + 1;
         if (optt == 2) Elevator.sticker.SetActive(true);
         else Elevator.sticker.SetActive(false);
-        choosed = true;
+        chosen = true;
         selectMenu = -1;
     }
 
@@ -777,7 +777,7 @@ public class CameraControll : MonoBehaviour
         // controlling
         if (phone)
         {
-            if (loadingTime > 2 && menuE == -1 && !Events.isClickedUI && menuMode == 1 && gameready) touchControl();
+            if (loadingTime > 2 && menuE == -1 && !Events.isPointerOverUI && menuMode == 1 && gameready) touchControl();
         }
         else
             mouseControl();
@@ -803,7 +803,7 @@ public class CameraControll : MonoBehaviour
             }
 
         // change track
-        if (changetrack)
+        if (trackChanging)
         {
             // While the body is still falling or rising after a track change, the camera rides
             // camDist2 above it.
@@ -813,10 +813,10 @@ public class CameraControll : MonoBehaviour
         // flag set below is tested on the next step, so this check must stay above it.
         if (camBody.velocity.y == 0 && second_0)
         {
-            changetrack = false;
+            trackChanging = false;
             second_0 = false;
         }
-        if (changetrack)
+        if (trackChanging)
         {
             if (camBody.velocity.y == 0)
             {
@@ -1415,10 +1415,10 @@ public class CameraControll : MonoBehaviour
         if (camTrack == 1)
         {
             // The body takes the camera's spot, and the camera then sits camDist2 (0.52) above it.
-            // changetrack lets FixedUpdate keep it there while the body settles.
+            // trackChanging lets FixedUpdate keep it there while the body settles.
             camBody.transform.position = Camera.main.transform.position;
             Camera.main.transform.position = new Vector3(camBody.transform.position.x, camBody.transform.position.y + camDist2, camBody.transform.position.z);
-            changetrack = true;
+            trackChanging = true;
             speedM = 1.6f;
             speedR = 75f;
 
