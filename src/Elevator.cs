@@ -70,7 +70,7 @@ public class Elevator : MonoBehaviour
 
     private Image[] liftInd = new Image[2];
 
-    public static int rnd2;
+    public static int codeIndex;
     public static int failNum = 0;
     public static Image doorHintImg;
     private int liftComingCount = 0;
@@ -140,7 +140,7 @@ public class Elevator : MonoBehaviour
 
         // Next's upper bound is exclusive, so this picks 0, 1 or 2, selecting which of the three
         // keypad codes is valid for this session.
-        rnd2 = CameraControll.rnd.Next(0, 3);
+        codeIndex = CameraControll.rnd.Next(0, 3);
 
         doorHintImg = GameObject.Find("Canvas_NumPad/hint1").GetComponent<Image>();
         doorHintImg.enabled = false;
@@ -602,7 +602,7 @@ public class Elevator : MonoBehaviour
 
             // num counts code digits found among the entered ones, from -1, so num == 3 means all
             // four were entered. With distinct code digits the order of entry doesn't matter.
-            if (rnd2 == 0)
+            if (codeIndex == 0)
             {
                 for (int i = 0; i < 4; i++)
                 {
@@ -622,7 +622,7 @@ public class Elevator : MonoBehaviour
                 correct = true;
             }
 
-            if (rnd2 == 1)
+            if (codeIndex == 1)
             {
                 num = -1;
 
@@ -644,7 +644,7 @@ public class Elevator : MonoBehaviour
                 }
             }
 
-            if (rnd2 == 2)
+            if (codeIndex == 2)
             {
                 num = -1;
 

@@ -97,7 +97,7 @@ public class BuildingTests
     {
         var p = Play.InPlay().Then("enter keypad_trigger", "frames 2");
         Assert.True(p.Get<Canvas>("Canvas_NumPad").enabled);
-        int[] code = codes[Elevator.rnd2];
+        int[] code = codes[Elevator.codeIndex];
         p.Run(Press(code.Reverse().ToArray()));
         Assert.Equal(new Color(0, 1, 0, 1), p.Get<Image>("num" + code[0]).color);
         Assert.True(p.Get<Canvas>("Canvas_NumPad").enabled);
@@ -112,7 +112,7 @@ public class BuildingTests
     public void TheKeypadShowsOnlyFacingTheDoorAndHintsAfterTheSixthFailure()
     {
         var p = Play.InPlay().Then("enter keypad_trigger", "frames 2");
-        int[] wrong = codes[(Elevator.rnd2 + 1) % 3];
+        int[] wrong = codes[(Elevator.codeIndex + 1) % 3];
         p.Run(Press(wrong[0]));
         p.Face(300);
         Assert.False(p.Get<Canvas>("Canvas_NumPad").enabled);
@@ -130,7 +130,7 @@ public class BuildingTests
     public void ARepeatedDigitReplacesItself()
     {
         var p = Play.InPlay().Then("enter keypad_trigger", "frames 2");
-        int[] code = codes[Elevator.rnd2];
+        int[] code = codes[Elevator.codeIndex];
         p.Run(Press(code[0], code[0], code[1], code[1], code[2], code[3]));
         Assert.True(GameData.current.lockedDoor);
     }
