@@ -107,7 +107,7 @@ public class CameraControll : MonoBehaviour
     
     private int instrCounter=0;
     
-    private float actColor = 1, actColors = -1;
+    private float actColor = 1, actColorDir = -1;
     private Image loading_img, loading_text, loading_tap;
     private float menuA=1;
     private bool loading_img_fade=false;
@@ -305,11 +305,11 @@ public class CameraControll : MonoBehaviour
         {
             // Dims the action button by 0.05 per frame down to below 0.4, then back up to 1, where
             // the flash ends.
-            if (actColor < 0.4f) actColors = 1;
-            actColor += 0.05f * actColors;
+            if (actColor < 0.4f) actColorDir = 1;
+            actColor += 0.05f * actColorDir;
             if (actColor >= 1)
             {
-                actColors = -1;
+                actColorDir = -1;
                 action_e1 = false;
             }
             act.color = new Color(actColor, actColor, 1, 0.68f);
@@ -465,7 +465,7 @@ public class CameraControll : MonoBehaviour
             }
         }
 
-        //levelect menu
+        // character select menu
         if(menuMode == 3)
         {
             if (selectMenu == 1)
@@ -1469,7 +1469,7 @@ public class CameraControll : MonoBehaviour
 
     public void action()
     {
-        actColors = -1;
+        actColorDir = -1;
         action_e1 = true;
         action_e = true;
         RaycastHit hit;
@@ -1682,9 +1682,9 @@ public class CameraControll : MonoBehaviour
         // Drops the first `size` characters and trailing a/l/k/d/b letters, then parses the rest.
         // With size 4, a seven-character name whose last three characters are "42k" gives 42. A
         // failed parse leaves name_id at 0.
-        string name1 = hitName.Remove(0, size);
-        name1 = name1.TrimEnd(name_mode);
-        int.TryParse(name1, out name_id);
+        string idText = hitName.Remove(0, size);
+        idText = idText.TrimEnd(nameSuffixes);
+        int.TryParse(idText, out name_id);
     }
 
     private void windowRot2()
@@ -1759,7 +1759,7 @@ public class CameraControll : MonoBehaviour
     private float[] angle_out = new float[] { 1.43f, 4.44f, 7.425f, 10.43f, 13.42f, 17.4f, 17.45f, 20.4f, 23.44f, 26.4f, 29.38f, 32.4f, 35.4f };
     private float[] angle_out2 = new float[] { 1.58f, 4.57f, 7.56f, 10.58f, 13.53f, 16.62f, 16.61f, 19.58f, 22.56f, 25.6f, 28.54f, 31.58f, 34.56f };
     private float[] angle_in = new float[] { -2.73f, -6.45f, -9.45f, -12.75f };
-    private char[] name_mode = new char[] { 'a', 'l', 'k', 'd', 'b' };
+    private char[] nameSuffixes = new char[] { 'a', 'l', 'k', 'd', 'b' };
     private int lastCount = -1, lastSound = -1;
     private float u_speed = 0.15f;
 
