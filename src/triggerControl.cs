@@ -15,7 +15,6 @@ public class triggerControl : MonoBehaviour {
     public AudioSource audioSource;
     public AudioClip audioClip;
 
-    private int d0count = 0;
     // The colliders counted on entry, so an exit after a camera mode change matches its entry.
     private List<Collider> counted = new List<Collider>();
 
@@ -49,12 +48,11 @@ public class triggerControl : MonoBehaviour {
         {
             // The sound plays only for the first occupant, so people who join later don't replay
             // it.
-            if (d0count == 0)
+            if (counted.Count == 0)
             {
                 audioSource.PlayOneShot(audioClip);
             }
 
-            d0count++;
             counted.Add(other);
 
             dExit = false;
@@ -101,14 +99,11 @@ public class triggerControl : MonoBehaviour {
 
     void OnTriggerExit(Collider other)
     {
-        if (counted.Remove(other))
-        {
-            d0count--;
-        }
+        counted.Remove(other);
 
         // This check runs even when the exiting collider was not counted, so a non-counting exit
         // at zero occupants still starts the close.
-        if (d0count == 0)
+        if (counted.Count == 0)
         {
             dExit = true;
         }

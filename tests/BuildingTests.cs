@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -237,7 +238,7 @@ public class BuildingTests
         Assert.Equal(0, p.At("ajtoL").x);
         var door = p.Get<triggerControl>("sliding_trigger");
         typeof(triggerControl).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(door, new object[] { p.Get<Collider>("camSphere") });
-        Assert.Equal(0, (int)typeof(triggerControl).GetField("d0count", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(door));
+        Assert.Empty((List<Collider>)typeof(triggerControl).GetField("counted", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(door));
         Assert.Equal("sound: door_slide", p.Run("enter sliding_trigger", "frames 20").Trim());
         Assert.True(p.At("ajtoL").x > 0.2f);
     }
